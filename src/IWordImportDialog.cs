@@ -1,6 +1,7 @@
 using TELTATRO.AppKit;
 using TELTATRO.CatapultMsWordImportKit;
 using TELTATRO.CatapultProjectKit;
+using TELTATRO.CommonInterfacesKit;
 using TELTATRO.CoreKit;
 
 namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
@@ -10,7 +11,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 	/// </summary>
 	public interface IWordImportDialog {
 		CatapultImportWordFile ImportDocument { get; set; }
-		MsWordImporter Importer { get; }
+		IImporter Importer { get; }
 		IUrl TempUrl { get; set; }
 
 		/// <summary>

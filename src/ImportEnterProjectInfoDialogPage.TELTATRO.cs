@@ -3,8 +3,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using B3.AppKit;
-using B3.CoreKit;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
 
 #region ImportProjectSingletonWizardPage
 
@@ -133,6 +133,32 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
    SetControlProperty(sync_attribute_ProjectFolder, "savevalue", true);
    SetControlProperty(sync_attribute_ProjectName, "savevalue", true);
   }
+
+  public ImportEnterProjectInfoDialogPage(string importType) : this()
+  {
+  }
+
+  /// <summary>
+  /// False when the import goes into the open project, whose file is ProjectUrl: the page shows that
+  /// project and asks for no new folder.
+  /// </summary>
+  public bool ForNewProject = true;
+  IUrl mProjectUrl;
+
+  public IUrl ProjectUrl
+  {
+   get { return mProjectUrl; }
+   set
+   {
+    mProjectUrl = value;
+    // The bag names the open project as the target even when the wizard skips this page.
+    if (value != null && RootDialog != null && RootDialog.PropertyBag != null)
+    {
+     RootDialog.PropertyBag["attribute_ProjectName"] = System.IO.Path.GetFileName(value.ToFolder().ToFileSystemPath().TrimEnd('/', '\\'));
+     RootDialog.PropertyBag["attribute_ProjectFolder"] = System.IO.Path.GetDirectoryName(value.ToFolder().ToFileSystemPath().TrimEnd('/', '\\'));
+    }
+   }
+  }
 #endregion
 #region LocalizeStrings
 
@@ -217,6 +243,13 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
    // runs.
    groupBox2.Text = Branding.GetBrandedString(groupBox2.Text);
    base.OnDialogInit(e);
+   if (!ForNewProject && ProjectUrl != null)
+   {
+    string pRoot = ProjectUrl.ToFolder().ToFileSystemPath().TrimEnd('/', '\\');
+    sync_attribute_ProjectName.Text = System.IO.Path.GetFileName(pRoot);
+    sync_attribute_ProjectFolder.Text = System.IO.Path.GetDirectoryName(pRoot);
+    groupBox2.Enabled = false;
+   }
   }
 #endregion
 
@@ -229,7 +262,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
    // default "NewProject"), a unique name is generated. This spares the user the validation error.
    IUrl pProjectFolder = new Url(sync_attribute_ProjectFolder.Text);
    IUrl pProjectUrl = pProjectFolder.AddFile(sync_attribute_ProjectName.Text);
-   if (pProjectUrl.DoesDirectoryExist())
+   if (ForNewProject && pProjectUrl.DoesDirectoryExist())
    {
     GenerateAndSetUniqueFile(sync_attribute_ProjectName, sync_attribute_ProjectFolder, Url.UserDocumentsPath.AddFolder(SharedStrings.MyProjects));
    }
@@ -286,7 +319,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
    pProjectUrl.AppendFolder(pNewProjectName);
    // An existing directory is rejected: the project must go into a folder that does not yet exist.
    // The page stays open and focus moves to the name.
-   if (FileSystem.Shared.DoesDirectoryExist(pProjectUrl))
+   if (ForNewProject && FileSystem.Shared.DoesDirectoryExist(pProjectUrl))
    {
     UA.Format(S.Get(97, "The folder {0} already exists.\nPlease enter another project name or pick another folder."), pProjectUrl.ToFileSystemPath(), pNewProjectName);
     UA.ReportException();

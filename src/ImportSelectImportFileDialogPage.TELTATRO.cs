@@ -4,9 +4,9 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using B3.AppKit;
-using B3.CoreKit;
-using B3.CatapultProjectKit;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using TELTATRO.CatapultProjectKit;
 
 namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 {

@@ -9,15 +9,14 @@ using TELTATRO.CatapultProjectKit;
 using TELTATRO.CoreKit;
 using TELTATRO.CssKit;
 using TELTATRO.FileBrowserKit;
-using TELTATRO.XmlKit;
-using TELTATRO.MsWordInteropKit;
-using TELTATRO.XmlFormatKit;
 using TELTATRO.SharePointKit;
 
 namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 	public partial class ImportSelectSourceFilesDialogPage : Dialog {
 		public ImportSelectSourceFilesDialogPage() {
 			InitializeComponent();
+		}
+		public ImportSelectSourceFilesDialogPage(string importType) : this() {
 		}
 		public override void InitLocalizedStrings() {
 			base.InitLocalizedStrings();

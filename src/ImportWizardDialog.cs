@@ -54,6 +54,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 
             ImportEnterProjectInfoDialogPage enterProjectInfo = new ImportEnterProjectInfoDialogPage("MS Word");
             enterProjectInfo.ForNewProject = useNewProject;
+            enterProjectInfo.ProjectUrl = CurrentProject?.SourceUrl;
             AddPage(enterProjectInfo, "ProjectInfoMS Word");
             AddPage(new ImportSelectSourceFilesDialogPage("MS Word"), "SourceFilesMS Word");
             AddPage(new ImportBreakOnStylesDialogPage(), "BreakOnStylesMS Word");
@@ -225,6 +226,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 			ImporterController controller = new ImporterController(ParentWizard);
 			controller.TempFolder = TempFolder;
 			controller.SourceFiles = sourcefiles;
+			ImportDocument.Files = sourcefiles;
 			controller.ImportDocument = ImportDocument;
 
 			bool success = controller.ScanSourceFiles();

@@ -23,5 +23,13 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 			get { return S.Get(91, "My Projects"); }
 		}
 
+		/// <summary>
+		/// Localized string representing the "Cancel" button text.
+		/// </summary>
+		public static string DialogCancel
+		{
+			get { return S.Get(240, "Cancel"); }
+		}
+
 	}
 }

@@ -2,7 +2,6 @@ using TELTATRO.AppKit;
 using TELTATRO.CatapultImportUserInterfaceKit;
 using TELTATRO.CatapultImportWpfKit;
 using TELTATRO.CatapultProjectKit;
-using TELTATRO.ControlsKit;
 using TELTATRO.CoreKit;
 using System.Windows.Forms;
 using TELTATRO.CssKit;

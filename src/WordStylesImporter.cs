@@ -7,7 +7,6 @@ using TELTATRO.CatapultImportWpfKit;
 using TELTATRO.CatapultMsWordImportKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CommonInterfacesKit;
-using TELTATRO.ControlsKit;
 using TELTATRO.CoreKit;
 using TELTATRO.CssKit;
 

@@ -1,0 +1,42 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using TELTATRO.AppKit;
+using TELTATRO.CommonInterfacesKit;
+using TELTATRO.CoreKit;
+
+namespace TELTATRO.CatapultImportUserInterfaceKit
+{
+	/// <summary>
+	/// Runs the importer's import on a worker thread while showing progress; closes when it ends.
+	/// </summary>
+	public class ImportProgressDialog : Dialog
+	{
+		/// <summary>The importer to run.</summary>
+		public IImporter Importer { get; set; }
+
+		public ImportProgressDialog(string importType)
+		{
+			Panel body = new Panel { Padding = new Padding(12) };
+			body.Controls.Add(new System.Windows.Forms.ProgressBar { Style = ProgressBarStyle.Marquee, Dock = DockStyle.Top, Height = 24 });
+			DialogLayout.Build(this, "Import " + importType + " Documents", "Importing the " + importType + " documents. Please wait...", body, false, false);
+			ClientSize = new System.Drawing.Size(420, 110);
+			ControlBox = false;
+			Shown += RunImport;
+		}
+
+		private async void RunImport(object sender, EventArgs e)
+		{
+			try
+			{
+				await Task.Run(() => Importer.ImportAsync());
+				DialogResult = DialogResult.OK;
+			}
+			catch (Exception ex)
+			{
+				UA.ReportException(ex.Message);
+				DialogResult = DialogResult.Abort;
+			}
+		}
+	}
+}

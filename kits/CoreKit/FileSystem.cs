@@ -1,0 +1,208 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace TELTATRO.CoreKit
+{
+	/// <summary>Whether CopyContents overwrites existing targets.</summary>
+	public enum FileCopy
+	{
+		OverwriteAlwaysNoCompare,
+		OverwriteIfNewer
+	}
+
+	/// <summary>Whether CopyContents descends into sub-folders.</summary>
+	public enum FileTreeOperation
+	{
+		TopLevelOnly,
+		IncludeSubdirs
+	}
+
+	/// <summary>Whether CopyContents creates missing target folders.</summary>
+	public enum FolderCopy
+	{
+		CreateMissing,
+		RequireExisting
+	}
+
+	/// <summary>What CopyContents does with a read-only target file.</summary>
+	public enum ReadOnlyAction
+	{
+		ThrowException,
+		Skip
+	}
+
+	/// <summary>What CopyContents does once the files are copied.</summary>
+	public enum PostCopyAction
+	{
+		None,
+		CreateTargetDir
+	}
+
+	/// <summary>
+	/// File operations on local paths.
+	/// </summary>
+	public class FileSystem
+	{
+		public static FileSystem Shared { get; } = new FileSystem();
+
+		public bool DoesDirectoryExist(IUrl url)
+		{
+			return url.DoesDirectoryExist();
+		}
+
+		/// <summary>True for a web address (a SharePoint document library); local paths are not.</summary>
+		public bool IsSharePointUrl(IUrl url)
+		{
+			string s = url.ToString();
+			return s.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || s.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
+		}
+
+		public bool IsReadOnly(IUrl url)
+		{
+			return url.DoesFileExist() && (File.GetAttributes(LocalPath(url)) & FileAttributes.ReadOnly) != 0;
+		}
+
+		public void SetLastWriteTime(IUrl url, DateTime time)
+		{
+			File.SetLastWriteTime(LocalPath(url), time);
+		}
+
+		/// <summary>Writes the stream from its current position to its end, replacing the file.</summary>
+		public void WriteToDisk(Stream stream, IUrl url)
+		{
+			string path = LocalPath(url);
+			CreateFolderOf(path);
+			using (FileStream file = File.Create(path))
+			{
+				stream.CopyTo(file);
+			}
+		}
+
+		/// <summary>Opens the file with the application registered for the verb ("default": the default one).</summary>
+		public void SendFile(string verb, IUrl url)
+		{
+			ProcessStartInfo info = new ProcessStartInfo(LocalPath(url)) { UseShellExecute = true };
+			if (verb != "default")
+			{
+				info.Verb = verb;
+			}
+			Process.Start(info);
+		}
+
+		/// <summary>Copies a file, replacing the target and keeping the source's last-write time.</summary>
+		public void CopyFile(IUrl source, IUrl target)
+		{
+			string dst = LocalPath(target);
+			CreateFolderOf(dst);
+			File.Copy(LocalPath(source), dst, true);
+			File.SetLastWriteTimeUtc(dst, File.GetLastWriteTimeUtc(LocalPath(source)));
+		}
+
+		public virtual void DeleteFile(IUrl url)
+		{
+			File.Delete(LocalPath(url));
+		}
+
+		/// <summary>Deletes the file if it can; returns whether it is gone.</summary>
+		public bool TryDeleteFile(IUrl url)
+		{
+			try
+			{
+				DeleteFile(url);
+			}
+			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is NotSupportedException)
+			{
+			}
+			return !url.DoesFileExist();
+		}
+
+		/// <summary>Deletes the folder with everything in it.</summary>
+		public virtual void DeleteFolder(IUrl url)
+		{
+			if (url.DoesDirectoryExist())
+			{
+				Directory.Delete(LocalPath(url), true);
+			}
+		}
+
+		/// <summary>The files below the folder (sub-folders included) that match one of the ';'-separated patterns.</summary>
+		public UrlList CollectFiles(IUrl folder, string patternList)
+		{
+			UrlList list = new UrlList();
+			if (folder.DoesDirectoryExist())
+			{
+				foreach (string pattern in patternList.Split(';').Select(p => p.Trim()).Where(p => p.Length > 0))
+				{
+					foreach (string file in Directory.EnumerateFiles(LocalPath(folder), pattern, SearchOption.AllDirectories))
+					{
+						list.AddUnique(new Url(file));
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Copies the files below source that match pattern and not excludePattern (null: none) to the
+		/// same places below target.
+		/// </summary>
+		public void CopyContents(FileCopy copy, IUrl source, IUrl target, string pattern, string excludePattern,
+			FileTreeOperation tree, FolderCopy folders, ReadOnlyAction readOnly, PostCopyAction post)
+		{
+			string src = LocalPath(source);
+			string dst = LocalPath(target);
+			if (folders == FolderCopy.RequireExisting && !Directory.Exists(dst))
+			{
+				throw new DirectoryNotFoundException("The target folder does not exist: " + dst);
+			}
+			SearchOption option = (tree == FileTreeOperation.IncludeSubdirs) ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+			string[] excluded = (excludePattern == null) ? new string[0] : Directory.GetFiles(src, excludePattern, option);
+			foreach (string file in Directory.GetFiles(src, pattern, option).Except(excluded))
+			{
+				Url from = new Url(file);
+				Url to = from.ReplacePrefix(source, target);
+				if (to.DoesFileExist())
+				{
+					if (copy == FileCopy.OverwriteIfNewer && to.GetLastWriteTime() >= from.GetLastWriteTime())
+					{
+						continue;
+					}
+					if (IsReadOnly(to))
+					{
+						if (readOnly == ReadOnlyAction.ThrowException)
+						{
+							throw new UnauthorizedAccessException("The file is read-only: " + to.ToFileSystemPath());
+						}
+						continue;
+					}
+				}
+				CopyFile(from, to);
+			}
+			if (post == PostCopyAction.CreateTargetDir)
+			{
+				Directory.CreateDirectory(dst);
+			}
+		}
+
+		/// <summary>The local path of the url; other addresses are not served.</summary>
+		protected static string LocalPath(IUrl url)
+		{
+			if (Shared.IsSharePointUrl(url))
+			{
+				throw new NotSupportedException("Only local files are supported: " + url);
+			}
+			return url.ToFileSystemPath();
+		}
+
+		private static void CreateFolderOf(string path)
+		{
+			string folder = Path.GetDirectoryName(path);
+			if (!string.IsNullOrEmpty(folder))
+			{
+				Directory.CreateDirectory(folder);
+			}
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TELTATRO.CssKit
+{
+	/// <summary>
+	/// The stylesheets of a link list merged into one rule per selector. Links come in priority order:
+	/// a property set by an earlier stylesheet wins over the same property of a later one.
+	/// </summary>
+	public class CssComputedStylesheet
+	{
+		public List<CssRulesetItem> Rules { get; } = new List<CssRulesetItem>();
+
+		public void Compute(CssStylesheetLinkList links)
+		{
+			Rules.Clear();
+			Dictionary<string, CssRulesetItem> bySelector = new Dictionary<string, CssRulesetItem>(StringComparer.Ordinal);
+			foreach (CssStylesheetLink link in links.Where(l => l?.Stylesheet != null))
+			{
+				foreach (CssRulesetItem rule in link.Stylesheet.Rules)
+				{
+					if (!bySelector.TryGetValue(rule.SelectorString, out CssRulesetItem merged))
+					{
+						merged = new CssRulesetItem(rule.SelectorString);
+						bySelector.Add(rule.SelectorString, merged);
+						Rules.Add(merged);
+					}
+					foreach (KeyValuePair<string, string> p in rule.Properties)
+					{
+						if (merged[p.Key] == null)
+						{
+							merged[p.Key] = p.Value;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>The rule with exactly this selector, or null.</summary>
+		public CssRulesetItem GetRule(string selector)
+		{
+			return Rules.FirstOrDefault(r => r.SelectorString == selector);
+		}
+
+		/// <summary>
+		/// The properties an element with this selector ("p" or "p.Note") gets: those of "p", then ".Note",
+		/// then "p.Note", each overriding the one before. Null when no rule applies.
+		/// </summary>
+		public CssRulesetItem ComputeStyle(string selector)
+		{
+			CssRulesetItem style = new CssRulesetItem(selector);
+			bool found = false;
+			foreach (string s in new[] { style.Tag, "." + style.CssClass, style.SelectorString }.Distinct())
+			{
+				CssRulesetItem rule = s.Length > 0 && s != "." ? GetRule(s) : null;
+				if (rule != null)
+				{
+					found = true;
+					foreach (KeyValuePair<string, string> p in rule.Properties)
+					{
+						style[p.Key] = p.Value;
+					}
+				}
+			}
+			return found ? style : null;
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+using TELTATRO.AppKit;
+using TELTATRO.CatapultImportWpfKit;
+
+namespace TELTATRO.WpfKit
+{
+	/// <summary>
+	/// A WPF window at the top of the responder chain: its command buttons route FinishCommand and
+	/// CancelCommand to its responder methods (Esc sends CancelCommand), and CleanUp runs when it closes.
+	/// </summary>
+	public class WpfDialog : Window, IResponder
+	{
+		public WpfDialog()
+		{
+			Closed += (s, e) => CleanUp();
+			PreviewKeyDown += async (s, e) =>
+			{
+				if (e.Key == Key.Escape)
+				{
+					e.Handled = await WpfCommandRouter.ExecuteAsync(this, new CommandContext(new CancelCommand(), false));
+				}
+			};
+		}
+
+		/// <summary>Help topic of the dialog.</summary>
+		public string HelpSystemCSHID { get; set; }
+
+		public virtual bool OnCommand(CommandContext cc)
+		{
+			return false;
+		}
+
+		public IResponder GetNextResponder()
+		{
+			return null;
+		}
+
+		public IResponder GetFirstResponder()
+		{
+			return this;
+		}
+
+		/// <summary>Asks every command button to run its update pass again.</summary>
+		public void UpdateUI()
+		{
+			CommandManager.InvalidateRequerySuggested();
+		}
+
+		/// <summary>Runs once, when the window has closed.</summary>
+		protected virtual void CleanUp()
+		{
+		}
+	}
+}
