@@ -55,6 +55,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
             ImportEnterProjectInfoDialogPage enterProjectInfo = new ImportEnterProjectInfoDialogPage("MS Word");
             enterProjectInfo.ForNewProject = useNewProject;
             enterProjectInfo.ProjectUrl = CurrentProject?.SourceUrl;
+            ForNewProject = useNewProject;
             AddPage(enterProjectInfo, "ProjectInfoMS Word");
             AddPage(new ImportSelectSourceFilesDialogPage("MS Word"), "SourceFilesMS Word");
             AddPage(new ImportBreakOnStylesDialogPage(), "BreakOnStylesMS Word");
@@ -110,7 +111,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 				{
 					PropertyBag["attribute_ImportDocument"] = StartupUrl.ToFileSystemPath();
 				}
-				else if (StartupUrl.HasExtensionIn("doc"))
+				else if (StartupUrl.HasExtensionIn("doc;docx;rtf"))
 				{
 					PropertyBag["attribute_SourceFiles"] = StartupUrl.ToFileSystemPath();
 				}
