@@ -143,22 +143,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
   /// project and asks for no new folder.
   /// </summary>
   public bool ForNewProject = true;
-  IUrl mProjectUrl;
-
-  public IUrl ProjectUrl
-  {
-   get { return mProjectUrl; }
-   set
-   {
-    mProjectUrl = value;
-    // The bag names the open project as the target even when the wizard skips this page.
-    if (value != null && RootDialog != null && RootDialog.PropertyBag != null)
-    {
-     RootDialog.PropertyBag["attribute_ProjectName"] = System.IO.Path.GetFileName(value.ToFolder().ToFileSystemPath().TrimEnd('/', '\\'));
-     RootDialog.PropertyBag["attribute_ProjectFolder"] = System.IO.Path.GetDirectoryName(value.ToFolder().ToFileSystemPath().TrimEnd('/', '\\'));
-    }
-   }
-  }
+  public IUrl ProjectUrl;
 #endregion
 #region LocalizeStrings
 
