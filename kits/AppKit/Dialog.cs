@@ -357,11 +357,6 @@ namespace TELTATRO.AppKit
 			OnValidateInput(e);
 		}
 
-		internal void SetPath(PropertyPath path, object value)
-		{
-			OnSetPath(path, value);
-		}
-
 		protected override void OnLoad(EventArgs e)
 		{
 			InitDialog();

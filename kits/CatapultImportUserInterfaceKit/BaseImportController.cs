@@ -30,12 +30,6 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 			get { return mProject; }
 		}
 
-		/// <summary>Where the project file ends up after the import.</summary>
-		public IUrl NewProjectFileUrl
-		{
-			get { return mNewProjectFileUrl; }
-		}
-
 		/// <summary>True for a re-import into an existing project whose earlier outputs are replaced.</summary>
 		public bool DeleteOld
 		{

@@ -42,28 +42,5 @@ namespace TELTATRO.CssKit
 		{
 			return Rules.FirstOrDefault(r => r.SelectorString == selector);
 		}
-
-		/// <summary>
-		/// The properties an element with this selector ("p" or "p.Note") gets: those of "p", then ".Note",
-		/// then "p.Note", each overriding the one before. Null when no rule applies.
-		/// </summary>
-		public CssRulesetItem ComputeStyle(string selector)
-		{
-			CssRulesetItem style = new CssRulesetItem(selector);
-			bool found = false;
-			foreach (string s in new[] { style.Tag, "." + style.CssClass, style.SelectorString }.Distinct())
-			{
-				CssRulesetItem rule = s.Length > 0 && s != "." ? GetRule(s) : null;
-				if (rule != null)
-				{
-					found = true;
-					foreach (KeyValuePair<string, string> p in rule.Properties)
-					{
-						style[p.Key] = p.Value;
-					}
-				}
-			}
-			return found ? style : null;
-		}
 	}
 }

@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using TELTATRO.AppKit;
+using TELTATRO.CatapultImportUserInterfaceKit;
+using TELTATRO.CatapultMsWordImportKit;
+using TELTATRO.CatapultMsWordImportUserInterfaceKit;
+using TELTATRO.CatapultProjectKit;
+using TELTATRO.CommonInterfacesKit;
+using TELTATRO.CoreKit;
+using Xunit;
+using Application = System.Windows.Forms.Application;
+using Timer = System.Windows.Forms.Timer;
+
+namespace TELTATRO.Tests
+{
+	/// <summary>The import itself: headless import and re-import, the wizard's Finish, the scan's error paths, the style preview.</summary>
+	public class ImportTests
+	{
+		static string NewDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>Guide.docx (topics "Getting Started" and a long second one, a table at its end) and Notes.docx.</summary>
+		static string[] Docs(string dir, string second = "Long Part")
+		{
+			string a = Path.Combine(dir, "Guide.docx"), b = Path.Combine(dir, "Notes.docx");
+			string text = string.Join(" ", Enumerable.Repeat("word", 80));
+			DocxBuilder.Write(a, new[] { ("Heading1", "Getting Started"), ("Normal", "Read the {Emphasis:important} words."), ("Heading2", "Picture"),
+				("Normal", "{image}"), ("Heading1", second), ("Normal", text), ("Normal", text) }, new[] { new[] { "Name", "Value" }, new[] { "x", "1" } });
+			DocxBuilder.Write(b, new[] { ("Heading1", "Notes Topic"), ("Normal", "Plain notes.") });
+			return new[] { a, b };
+		}
+
+		static string Read(string root, string file) => File.ReadAllText(Path.Combine(root, file));
+
+		static CatapultImportWordFile Load(string file)
+		{
+			CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null);
+			doc.TryLoad(new Url(file), true);
+			return doc;
+		}
+
+		/// <summary>Waits for the import as the wizard's Finish does: the controller's continuations come back through the WinForms message queue.</summary>
+		static T Pump<T>(Task<T> task)
+		{
+			for (int i = 0; i < 2400 && !task.IsCompleted; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(25);
+			}
+			return task.Result;
+		}
+
+		/// <summary>A new project dir/Help from the two documents, the way the WPF wizard runs it (no dialogs).</summary>
+		static string ImportNew(string dir, string[] files)
+		{
+			CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null) { Files = new UrlList(files), UseMaxCharLimit = true, MaxCharLimit = 500,
+				AddContinuedLinks = true, NewTopicStyles = new ValueStringList("Heading 1", '|') };
+			doc.ParagraphStylesMap["Heading 1"] = new KeyValuePair<string, string>("h1", "Normal");
+			doc.ParagraphStylesMap["Normal"] = new KeyValuePair<string, string>("p.(MS Word Style)", "Word");
+			doc.CharacterStylesMap["Emphasis"] = new KeyValuePair<string, string>("span.Key", "Normal");
+			PropertyBag bag = new PropertyBag(DialogPropertyPath.Delimiter);
+			bag["attribute_ProjectName"] = "Help";
+			bag["attribute_ProjectFolder"] = dir;
+			WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(bag, new ExecContext(), doc);
+			Assert.True(wrapper.ScanSourceFiles());
+			Assert.True(Pump(wrapper.ImportAsync(null)));
+			return Path.Combine(dir, "Help");
+		}
+
+		[Fact]
+		public void HeadlessImportWritesTopicsTocAndImportFile()
+		{
+			string dir = NewDir();
+			try
+			{
+				string root = ImportNew(dir, Docs(dir));
+				string content = Path.Combine(root, "Content");
+				Assert.True(File.Exists(Path.Combine(root, "Help.flprj")));
+				string first = Read(content, "Getting_Started.htm");
+				Assert.Contains("<title>Getting Started</title>", first);
+				Assert.Contains("<h1>Getting Started</h1>", first);
+				Assert.Contains("<p class=\"Normal\">Read the <span class=\"Key\">important</span> words.</p>", first);
+				Assert.Contains("<img src=\"Resources/Images/Guide_Image.png\"", first);
+				Assert.True(File.Exists(Path.Combine(content, "Resources", "Images", "Guide_Image.png")));
+				string part1 = Read(content, "Long_Part.htm"), part2 = Read(content, "Long_Part1.htm");
+				Assert.Contains("(continued in <a href=\"Long_Part1.htm\">Long Part</a>)", part1);
+				Assert.DoesNotContain("<table", part1);
+				Assert.Contains("<title>Long Part</title>", part2);
+				Assert.Contains("<table", part2);
+				Assert.Contains("Plain notes.", Read(content, "Notes_Topic.htm"));
+				XDocument toc = XDocument.Load(Path.Combine(root, "Project", "TOCs", "Guide.fltoc"));
+				Assert.Equal(new[] { "Getting Started", "Long Part", "Long Part", "Notes Topic" }, toc.Descendants("TocEntry").Select(e => (string)e.Attribute("Title")));
+				Assert.True(File.Exists(Path.Combine(dir, "Guide.flimp")));
+				CatapultImportWordFile saved = Load(Path.Combine(root, "Project", "Imports", "Guide.flimp"));
+				Assert.InRange(saved.LastImport, DateTime.Now.AddMinutes(-5), DateTime.Now);
+				Assert.Contains(saved.GeneratedFiles, s => s.Url.ToFileSystemPath() == Path.Combine(content, "Long_Part1.htm"));
+				Assert.False(File.Exists(Path.Combine(dir, "Guide.xml")) || File.Exists(Path.Combine(dir, "Notes.xml")));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void HeadlessReimportReplacesEarlierOutputs()
+		{
+			string dir = NewDir();
+			try
+			{
+				string root = ImportNew(dir, Docs(dir));
+				string[] files = Docs(dir, "Other Part");
+				string content = Path.Combine(root, "Content");
+				CatapultProject project = CatapultProject.Load(new Url(Path.Combine(root, "Help.flprj")));
+				CatapultImportWordFile doc = Load(Path.Combine(root, "Project", "Imports", "Guide.flimp"));
+				WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(null, new ExecContext(), doc, false);
+				Assert.True(wrapper.ScanSourceFiles());
+				Assert.True(Pump(wrapper.ImportAsync(project)));
+				Assert.Contains("<title>Other Part</title>", Read(content, "Other_Part.htm"));
+				// Outputs of the last import (GeneratedFiles) are replaced: same names written over, not numbered.
+				Assert.True(File.Exists(Path.Combine(content, "Getting_Started.htm")) && !File.Exists(Path.Combine(content, "Getting_Started1.htm")));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+		static void Click(Control root, string text)
+		{
+			All(root).OfType<Button>().First(b => b.Text == text && b.Enabled).PerformClick();
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void WizardFinishCreatesProjectWithTopicsAndImportFile()
+		{
+			string dir = NewDir();
+			Timer timer = new Timer { Interval = 100 };
+			bool resultsShown = false;
+			timer.Tick += delegate
+			{
+				foreach (ResultDialog result in Application.OpenForms.OfType<ResultDialog>().ToList())
+					(resultsShown, result.DialogResult) = (true, DialogResult.OK);
+			};
+			try
+			{
+				string[] files = Docs(dir);
+				ImportWizardDialogBase.HostProject = null;
+				using (ImportWizardDialog wizard = new ImportWizardDialog(true))
+				{
+					wizard.PropertyBag["attribute_ProjectName"] = "Help";
+					wizard.PropertyBag["attribute_ProjectFolder"] = dir;
+					wizard.PropertyBag["attribute_SourceFiles"] = string.Join("|", files);
+					wizard.PropertyBag["attribute_TopicStyles"] = "Heading 1";
+					wizard.PropertyBag["attribute_MaxCharLimit"] = "500";
+					wizard.Show();
+					Application.DoEvents();
+					Click(wizard, "Next >");
+					Click(wizard, "Next >");
+					Assert.Equal("BreakOnStylesMS Word", wizard.CurrentPageName);
+					Click(wizard, "Next >");
+					Assert.Equal("OptionsMS Word", wizard.CurrentPageName);
+					All(wizard).OfType<CheckBox>().First(c => c.Name == "sync_attribute_UseMaxCharLimit").Checked = true;
+					timer.Start();
+					Click(wizard, "Finish");
+					for (int i = 0; i < 600 && !wizard.IsDisposed && wizard.Visible; i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(50);
+					}
+					Assert.Equal(DialogResult.OK, wizard.DialogResult);
+					Assert.True(resultsShown);
+				}
+				string root = Path.Combine(dir, "Help"), content = Path.Combine(root, "Content");
+				Assert.True(File.Exists(Path.Combine(root, "Help.flprj")));
+				Assert.Contains("<h1>Getting Started</h1>", Read(content, "Getting_Started.htm"));
+				Assert.True(File.Exists(Path.Combine(content, "Long_Part1.htm")));
+				Assert.True(File.Exists(Path.Combine(dir, "Guide.flimp")));
+				XElement saved = XDocument.Load(Path.Combine(root, "Project", "Imports", "Guide.flimp")).Root;
+				Assert.Equal("500", (string)saved.Attribute("MaxCharLimit"));
+				Assert.Equal("true", (string)saved.Attribute("UseMaxCharLimit"));
+				Assert.Equal(new[] { "Heading 1" }, saved.Element("NewTopicStyles").Elements().Select(e => (string)e.Attribute("Name")));
+			}
+			finally
+			{
+				timer.Dispose();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>A Word that saves some other XML (as Word saving a web page would). No parameterless constructor, so AppComponentLoader never picks it.</summary>
+		sealed class ForeignXmlWord : IMsWordWrapper
+		{
+			public ForeignXmlWord(string xml) { Xml = xml; }
+			readonly string Xml;
+			public bool IsMinimumWordMLVersionInstalled(IWin32Window owner) => true;
+			public void SaveAsXml(IUrl source, IUrl target) => File.WriteAllText(target.ToFileSystemPath(), Xml);
+			public void Quit(bool saveChanges) { }
+		}
+
+		/// <summary>The scan as ImporterController.ScanSourceFiles runs it without UI.</summary>
+		static SaveAsXmlProgressDialog Scan(ImporterController controller, string file, IMsWordWrapper word = null)
+		{
+			SaveAsXmlProgressDialog dlg = new SaveAsXmlProgressDialog { Urls = new UrlList(new[] { file }), Controller = controller, ExecContext = controller.ExecContext };
+			if (word != null)
+				typeof(SaveAsXmlProgressDialog).GetField("mWordWrapper", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dlg, word);
+			dlg.Scan(true);
+			return dlg;
+		}
+
+		[Fact]
+		public void ScanReportsMissingOrBadDocumentsAndReusesNewerXml()
+		{
+			string dir = NewDir();
+			try
+			{
+				string guide = Docs(dir)[0], xml = Path.ChangeExtension(guide, "xml");
+				CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null);
+				ImporterController controller = new ImporterController { RunWithoutUI = true, ImportDocument = doc };
+				SaveAsXmlProgressDialog missing = Scan(controller, Path.Combine(dir, "Missing.docx"));
+				Assert.True(missing.Failed);
+				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Missing MS Word document.") && m.Contains("Missing.docx"));
+				Assert.Empty(doc.UsedParagraphStyles);
+
+				Assert.False(Scan(controller, guide).Failed);
+				File.WriteAllText(guide, "not a zip");
+				File.SetLastWriteTime(xml, DateTime.Now.AddMinutes(1));
+				SaveAsXmlProgressDialog reused = Scan(controller, guide);
+				Assert.False(reused.Failed);
+				Assert.Equal(xml, reused.OutUrls.Single().ToFileSystemPath());
+				Assert.Equal(guide, ((IUrl)reused.OutUrls[0].Tag).ToFileSystemPath());
+				Assert.Equal(new[] { "Heading 1", "Normal", "Heading 2" }, doc.UsedParagraphStyles);
+				Assert.Equal(new[] { "Emphasis" }, doc.UsedCharacterStyles);
+				Assert.Equal("h1", doc.ParagraphStylesMap["Heading 1"].Key);
+
+				File.SetLastWriteTime(xml, DateTime.Now.AddMinutes(-1));
+				Assert.True(Scan(controller, guide).Failed);
+				Assert.False(File.Exists(xml));
+				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Error converting the following document:"));
+
+				DocxBuilder.Write(guide, new[] { ("Normal", "Text") });
+				Assert.True(Scan(controller, guide, new ForeignXmlWord("<html><body/></html>")).Failed);
+				Assert.False(File.Exists(xml));
+				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Not a valid MS Word document."));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void CharacterPreviewShowsTheWordStyleCss()
+		{
+			string dir = NewDir();
+			IUrl temp = null;
+			try
+			{
+				string[] files = Docs(dir);
+				using (ImportWizardDialog wizard = new ImportWizardDialog(true))
+				using (CustomWebBrowser web = new CustomWebBrowser())
+				{
+					wizard.PropertyBag["attribute_SourceFiles"] = string.Join("|", files);
+					Assert.True(wizard.ScanSourceFiles());
+					WordPreviewHelper.UpdateCharacterWordPreview(wizard, web, "Emphasis");
+					temp = ((IWordImportDialog)wizard).TempUrl;
+					string html = File.ReadAllText(temp.ToFileSystemPath());
+					Assert.Contains("<span class=\"\" style=\"font-style: italic;", html);
+				}
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+				if (temp != null)
+					File.Delete(temp.ToFileSystemPath());
+			}
+		}
+	}
+}
