@@ -87,27 +87,63 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 		}
 
 		/// <summary>
-		/// Sets the import target. New project: a project file named after realTargetFolder is saved
-		/// in a fresh temporary target folder, whose contents the import copies to realTargetFolder
-		/// (project is not used). Otherwise the import goes into project, rooted at realTargetFolder.
+		/// The import target: for a new project the name and folder from the project page's bag
+		/// entries, else the open project's name and the folder that holds it. False, reported,
+		/// when a new project has no name or folder.
 		/// </summary>
-		public void SetTarget(CatapultProject project, IUrl realTargetFolder, bool isNewProject)
+		public static bool TryGetTarget(PropertyBag bag, CatapultProject currentProject, bool isNewProject, out string targetName, out string targetFolder)
+		{
+			if (!isNewProject)
+			{
+				targetName = Path.GetFileNameWithoutExtension(currentProject.SourceUrl.Name);
+				targetFolder = Path.GetDirectoryName(currentProject.BaseUrl.ToFileSystemPath().TrimEnd('/', '\\'));
+				return true;
+			}
+			targetName = (bag?.GetString("attribute_ProjectName") ?? "").Trim();
+			targetFolder = (bag?.GetString("attribute_ProjectFolder") ?? "").Trim();
+			if (targetName.Length == 0 || targetFolder.Length == 0)
+			{
+				UA.ReportException("Please enter a project name and folder.");
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Sets the import target. New project: a project file named targetName is saved in a fresh
+		/// temporary target folder, whose contents the import copies to targetFolder/targetName.
+		/// Otherwise the import goes into currentProject.
+		/// </summary>
+		public void SetTarget(CatapultProject currentProject, string targetName, string targetFolder, bool isNewProject)
 		{
 			mNewProject = isNewProject;
-			mRealTargetFolder = realTargetFolder;
 			mTempTargetFolder = Url.GenerateTemporaryDirectory("ImportTarget");
 			mShowSourceControlDialogs = !mRunWithoutUI;
 			if (!isNewProject)
 			{
-				mProject = project;
-				mNewProjectFileUrl = project.SourceUrl;
+				mProject = currentProject;
+				mRealTargetFolder = currentProject.BaseUrl;
+				mNewProjectFileUrl = currentProject.SourceUrl;
 				return;
 			}
-			string name = Path.GetFileName(realTargetFolder.ToFileSystemPath().TrimEnd('/', '\\'));
+			mRealTargetFolder = new Url(targetFolder).AddFolder(targetName);
 			mProject = new CatapultProject();
-			mProject.SourceUrl = mTempTargetFolder.AddFile(name + "." + CatapultProject.Extension);
-			mNewProjectFileUrl = realTargetFolder.AddFile(mProject.SourceUrl.Name);
+			mProject.SourceUrl = mTempTargetFolder.AddFile(targetName + "." + CatapultProject.Extension);
+			mNewProjectFileUrl = mRealTargetFolder.AddFile(mProject.SourceUrl.Name);
 			mProject.Save();
+		}
+
+		/// <summary>folder/file.Name, numbered (Name2.ext, Name3.ext, ...) while that file exists.</summary>
+		public static IUrl GenerateUniqueSavePath(IUrl file, string folder)
+		{
+			string name = file.Name;
+			IUrl folderUrl = new Url(folder);
+			IUrl result = folderUrl.AddFile(name);
+			for (int i = 2; result.DoesFileExist(); i++)
+			{
+				result = folderUrl.AddFile(Path.GetFileNameWithoutExtension(name) + i + Path.GetExtension(name));
+			}
+			return result;
 		}
 
 		public abstract Task<bool> ImportAsync();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -65,14 +64,7 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 		protected virtual bool SetImporterSettings(IImporterController importer, string targetName, string targetFolder, bool isNewProject)
 		{
 			BaseImportController controller = (BaseImportController)importer;
-			if (isNewProject)
-			{
-				controller.SetTarget(null, new Url(targetFolder).AddFolder(targetName), true);
-			}
-			else
-			{
-				controller.SetTarget(CurrentProject, CurrentProject.BaseUrl, false);
-			}
+			controller.SetTarget(CurrentProject, targetName, targetFolder, isNewProject);
 			controller.TempFolder = TempFolder;
 			mWorkingProject = controller.Project;
 			return true;
@@ -91,16 +83,7 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 		/// <summary>folder/file.Name, numbered (Name2.ext, Name3.ext, ...) while that file exists.</summary>
 		protected IUrl GenerateUniqueSavePath(IUrl file, string folder)
 		{
-			string name = file.Name;
-			string ext = Path.GetExtension(name);
-			string stem = Path.GetFileNameWithoutExtension(name);
-			IUrl folderUrl = new Url(folder);
-			IUrl result = folderUrl.AddFile(name);
-			for (int i = 2; result.DoesFileExist(); i++)
-			{
-				result = folderUrl.AddFile(stem + i + ext);
-			}
-			return result;
+			return BaseImportController.GenerateUniqueSavePath(file, folder);
 		}
 
 		/// <summary>
@@ -114,22 +97,9 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 				return false;
 			}
 			bool isNewProject = ForNewProject || CurrentProject == null;
-			string targetName, targetFolder;
-			if (isNewProject)
+			if (!BaseImportController.TryGetTarget(PropertyBag, CurrentProject, isNewProject, out string targetName, out string targetFolder))
 			{
-				targetName = (PropertyBag.GetString("attribute_ProjectName") ?? "").Trim();
-				targetFolder = (PropertyBag.GetString("attribute_ProjectFolder") ?? "").Trim();
-				if (targetName.Length == 0 || targetFolder.Length == 0)
-				{
-					UA.ReportException("Please enter a project name and folder.");
-					return false;
-				}
-			}
-			else
-			{
-				string root = CurrentProject.BaseUrl.ToFileSystemPath().TrimEnd('/', '\\');
-				targetName = Path.GetFileNameWithoutExtension(CurrentProject.SourceUrl.Name);
-				targetFolder = Path.GetDirectoryName(root);
+				return false;
 			}
 			IImporterController controller = CreateImporterController(this);
 			if (!SetImporterSettings(controller, targetName, targetFolder, isNewProject))

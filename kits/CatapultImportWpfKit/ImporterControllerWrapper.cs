@@ -1,4 +1,3 @@
-using System.IO;
 using System.Threading.Tasks;
 using TELTATRO.CatapultImportUserInterfaceKit;
 using TELTATRO.CatapultProjectKit;
@@ -58,21 +57,9 @@ namespace TELTATRO.CatapultImportWpfKit
 		{
 			bool isNewProject = IsNewProject || currentProject == null;
 			_currentProject = currentProject;
-			string targetName, targetFolder;
-			if (isNewProject)
+			if (!BaseImportController.TryGetTarget(PropertyBag, currentProject, isNewProject, out string targetName, out string targetFolder))
 			{
-				targetName = (PropertyBag?.GetString("attribute_ProjectName") ?? "").Trim();
-				targetFolder = (PropertyBag?.GetString("attribute_ProjectFolder") ?? "").Trim();
-				if (targetName.Length == 0 || targetFolder.Length == 0)
-				{
-					UA.ReportException("Please enter a project name and folder.");
-					return false;
-				}
-			}
-			else
-			{
-				targetName = Path.GetFileNameWithoutExtension(currentProject.SourceUrl.Name);
-				targetFolder = Path.GetDirectoryName(currentProject.BaseUrl.ToFileSystemPath().TrimEnd('/', '\\'));
+				return false;
 			}
 			if (!SetImporterSettings(ImporterController, PropertyBag, targetName, targetFolder, isNewProject))
 			{
@@ -88,14 +75,7 @@ namespace TELTATRO.CatapultImportWpfKit
 		{
 			var controller = (BaseImportController)importer;
 			controller.RunWithoutUI = true;
-			if (isNewProject)
-			{
-				controller.SetTarget(null, new Url(targetFolder).AddFolder(targetName), true);
-			}
-			else
-			{
-				controller.SetTarget(_currentProject, _currentProject.BaseUrl, false);
-			}
+			controller.SetTarget(_currentProject, targetName, targetFolder, isNewProject);
 			controller.TempFolder = TempFolder;
 			WorkingProject = controller.Project;
 			return true;
@@ -107,14 +87,7 @@ namespace TELTATRO.CatapultImportWpfKit
 		/// <summary>folder/file.Name, numbered (Name2.ext, Name3.ext, ...) while that file exists.</summary>
 		protected IUrl GenerateUniqueSavePath(IUrl file, string targetFolder)
 		{
-			string name = file.Name;
-			IUrl folder = new Url(targetFolder);
-			IUrl result = folder.AddFile(name);
-			for (int i = 2; result.DoesFileExist(); i++)
-			{
-				result = folder.AddFile(Path.GetFileNameWithoutExtension(name) + i + Path.GetExtension(name));
-			}
-			return result;
+			return BaseImportController.GenerateUniqueSavePath(file, targetFolder);
 		}
 
 		public virtual void CleanUp()
