@@ -48,18 +48,7 @@ namespace TELTATRO.Tests
 			return doc;
 		}
 
-		/// <summary>Waits for the import as the wizard's Finish does: the controller's continuations come back through the WinForms message queue.</summary>
-		static T Pump<T>(Task<T> task)
-		{
-			for (int i = 0; i < 2400 && !task.IsCompleted; i++)
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(25);
-			}
-			return task.Result;
-		}
-
-		/// <summary>A new project dir/Help from the two documents, the way the WPF wizard runs it (no dialogs).</summary>
+		/// <summary>A new project dir/Help from the two documents, the way the WPF wizard runs it (no dialogs), off the test thread so no WinForms context holds its continuations.</summary>
 		static string ImportNew(string dir, string[] files)
 		{
 			CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null) { Files = new UrlList(files), UseMaxCharLimit = true, MaxCharLimit = 500,
@@ -72,7 +61,7 @@ namespace TELTATRO.Tests
 			bag["attribute_ProjectFolder"] = dir;
 			WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(bag, new ExecContext(), doc);
 			Assert.True(wrapper.ScanSourceFiles());
-			Assert.True(Pump(wrapper.ImportAsync(null)));
+			Assert.True(Task.Run(() => wrapper.ImportAsync(null)).Result);
 			return Path.Combine(dir, "Help");
 		}
 
@@ -124,7 +113,7 @@ namespace TELTATRO.Tests
 				CatapultImportWordFile doc = Load(Path.Combine(root, "Project", "Imports", "Guide.flimp"));
 				WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(null, new ExecContext(), doc, false);
 				Assert.True(wrapper.ScanSourceFiles());
-				Assert.True(Pump(wrapper.ImportAsync(project)));
+				Assert.True(Task.Run(() => wrapper.ImportAsync(project)).Result);
 				Assert.Contains("<title>Other Part</title>", Read(content, "Other_Part.htm"));
 				// Outputs of the last import (GeneratedFiles) are replaced: same names written over, not numbered.
 				Assert.True(File.Exists(Path.Combine(content, "Getting_Started.htm")) && !File.Exists(Path.Combine(content, "Getting_Started1.htm")));

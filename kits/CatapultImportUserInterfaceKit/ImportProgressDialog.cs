@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CommonInterfacesKit;
@@ -22,21 +21,12 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 			DialogLayout.Build(this, "Import " + importType + " Documents", "Importing the " + importType + " documents. Please wait...", body, false, false);
 			ClientSize = new System.Drawing.Size(420, 110);
 			ControlBox = false;
-			Shown += RunImport;
+			EnableBackgroundThread = true;
 		}
 
-		private async void RunImport(object sender, EventArgs e)
+		protected override void OnDoBackgroundThreadTask(EventArgs e)
 		{
-			try
-			{
-				await Task.Run(() => Importer.ImportAsync());
-				DialogResult = DialogResult.OK;
-			}
-			catch (Exception ex)
-			{
-				UA.ReportException(ex.Message);
-				DialogResult = DialogResult.Abort;
-			}
+			Importer.ImportAsync().Wait();
 		}
 	}
 }

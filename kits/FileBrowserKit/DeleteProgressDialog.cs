@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
@@ -10,7 +9,7 @@ namespace TELTATRO.FileBrowserKit
 {
 	/// <summary>
 	/// Deletes files and folders through a file system while showing progress; OK when every
-	/// item was deleted, Abort (after reporting the error) when one failed.
+	/// item was deleted, Cancel (after reporting the error) when one failed.
 	/// </summary>
 	public class DeleteProgressDialog : Dialog
 	{
@@ -36,26 +35,27 @@ namespace TELTATRO.FileBrowserKit
 			Padding = new Padding(12);
 			Controls.Add(mBar);
 			Controls.Add(mStatus);
-			Shown += RunDelete;
+			EnableBackgroundThread = true;
 		}
 
-		private async void RunDelete(object sender, EventArgs e)
+		public override System.Windows.Forms.ProgressBar ProgressBar
 		{
-			mBar.Maximum = Math.Max(1, SourceUrls.Count);
-			try
+			get { return mBar; }
+		}
+
+		public override Control StatusBox
+		{
+			get { return mStatus; }
+		}
+
+		protected override void OnDoBackgroundThreadTask(EventArgs e)
+		{
+			int done = 0;
+			foreach (Url url in SourceUrls)
 			{
-				foreach (Url url in SourceUrls)
-				{
-					mStatus.Text = url.ToFileSystemPath();
-					await Task.Run(() => Delete(url));
-					mBar.Increment(1);
-				}
-				DialogResult = DialogResult.OK;
-			}
-			catch (Exception ex)
-			{
-				UA.ReportException(ex.Message);
-				DialogResult = DialogResult.Abort;
+				SetStatus(url.ToFileSystemPath());
+				Delete(url);
+				SetProgress(++done, SourceUrls.Count);
 			}
 		}
 
