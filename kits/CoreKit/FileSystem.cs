@@ -5,40 +5,20 @@ using System.Linq;
 
 namespace TELTATRO.CoreKit
 {
-	/// <summary>Whether CopyContents overwrites existing targets.</summary>
-	public enum FileCopy
-	{
-		OverwriteAlwaysNoCompare,
-		OverwriteIfNewer
-	}
+	/// <summary>How CopyContents treats existing targets: always overwritten.</summary>
+	public enum FileCopy { OverwriteAlwaysNoCompare }
 
-	/// <summary>Whether CopyContents descends into sub-folders.</summary>
-	public enum FileTreeOperation
-	{
-		TopLevelOnly,
-		IncludeSubdirs
-	}
+	/// <summary>CopyContents descends into sub-folders.</summary>
+	public enum FileTreeOperation { IncludeSubdirs }
 
-	/// <summary>Whether CopyContents creates missing target folders.</summary>
-	public enum FolderCopy
-	{
-		CreateMissing,
-		RequireExisting
-	}
+	/// <summary>CopyContents creates missing target folders.</summary>
+	public enum FolderCopy { CreateMissing }
 
-	/// <summary>What CopyContents does with a read-only target file.</summary>
-	public enum ReadOnlyAction
-	{
-		ThrowException,
-		Skip
-	}
+	/// <summary>A read-only target file stops CopyContents with an exception.</summary>
+	public enum ReadOnlyAction { ThrowException }
 
-	/// <summary>What CopyContents does once the files are copied.</summary>
-	public enum PostCopyAction
-	{
-		None,
-		CreateTargetDir
-	}
+	/// <summary>CopyContents creates the target folder even when there is nothing to copy.</summary>
+	public enum PostCopyAction { CreateTargetDir }
 
 	/// <summary>
 	/// File operations on local paths.
@@ -146,44 +126,24 @@ namespace TELTATRO.CoreKit
 
 		/// <summary>
 		/// Copies the files below source that match pattern and not excludePattern (null: none) to the
-		/// same places below target.
+		/// same places below target, writing over existing files; a read-only target throws.
 		/// </summary>
 		public void CopyContents(FileCopy copy, IUrl source, IUrl target, string pattern, string excludePattern,
 			FileTreeOperation tree, FolderCopy folders, ReadOnlyAction readOnly, PostCopyAction post)
 		{
 			string src = LocalPath(source);
-			string dst = LocalPath(target);
-			if (folders == FolderCopy.RequireExisting && !Directory.Exists(dst))
-			{
-				throw new DirectoryNotFoundException("The target folder does not exist: " + dst);
-			}
-			SearchOption option = (tree == FileTreeOperation.IncludeSubdirs) ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
-			string[] excluded = (excludePattern == null) ? new string[0] : Directory.GetFiles(src, excludePattern, option);
-			foreach (string file in Directory.GetFiles(src, pattern, option).Except(excluded))
+			string[] excluded = (excludePattern == null) ? new string[0] : Directory.GetFiles(src, excludePattern, SearchOption.AllDirectories);
+			foreach (string file in Directory.GetFiles(src, pattern, SearchOption.AllDirectories).Except(excluded))
 			{
 				Url from = new Url(file);
 				Url to = from.ReplacePrefix(source, target);
-				if (to.DoesFileExist())
+				if (to.DoesFileExist() && IsReadOnly(to))
 				{
-					if (copy == FileCopy.OverwriteIfNewer && to.GetLastWriteTime() >= from.GetLastWriteTime())
-					{
-						continue;
-					}
-					if (IsReadOnly(to))
-					{
-						if (readOnly == ReadOnlyAction.ThrowException)
-						{
-							throw new UnauthorizedAccessException("The file is read-only: " + to.ToFileSystemPath());
-						}
-						continue;
-					}
+					throw new UnauthorizedAccessException("The file is read-only: " + to.ToFileSystemPath());
 				}
 				CopyFile(from, to);
 			}
-			if (post == PostCopyAction.CreateTargetDir)
-			{
-				Directory.CreateDirectory(dst);
-			}
+			Directory.CreateDirectory(LocalPath(target));
 		}
 
 		/// <summary>The local path of the url; other addresses are not served.</summary>
