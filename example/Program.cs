@@ -6,7 +6,9 @@ namespace WordImportExample
 {
 	/// <summary>
 	/// The host's part: creates the application, opens the Word import wizard for a new project and
-	/// runs it. A file named on the command line (.flimp or .docx) becomes the wizard's start file.
+	/// runs it. A file named on the command line becomes the wizard's start file: a .docx, .doc or
+	/// .rtf is its source file; a .flimp is read only by ImportSelectImportFileDialogPage, which
+	/// today's wizard leaves out (see README).
 	/// </summary>
 	static class Program
 	{

@@ -234,6 +234,9 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
     sync_attribute_ProjectName.Text = System.IO.Path.GetFileName(pRoot);
     sync_attribute_ProjectFolder.Text = System.IO.Path.GetDirectoryName(pRoot);
     groupBox2.Enabled = false;
+    // Shown only: the open project is not saved as the user's new-project choice.
+    SetControlProperty(sync_attribute_ProjectFolder, "savevalue", false);
+    SetControlProperty(sync_attribute_ProjectName, "savevalue", false);
    }
   }
 #endregion

@@ -368,8 +368,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 		}
 
 		/// <summary>
-		/// Converts the source documents to XML in the temporary folder. Without UI it always
-		/// returns true, even if the scan failed.
+		/// Converts the source documents to XML in the temporary folder.
 		/// </summary>
 		public bool ScanSourceFiles()
 		{
@@ -383,7 +382,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 					dlg.ExecContext = ExecContext;
 					dlg.Scan(mRunWithoutUI);
 					mXmlFiles = dlg.OutUrls;
-					return true;
+					return !dlg.Failed;
 				}
 				DialogResult res = dlg.Run(mOwner);
 				if (res == DialogResult.OK)

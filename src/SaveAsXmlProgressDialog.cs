@@ -169,10 +169,10 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 
 				if (sourceUrl.HasExtensionIn("docx;doc;rtf"))
 				{
-					// The XML file sits beside its source with the same name and an .xml
-					// extension, for example Guide.docx becomes Guide.xml. Tag keeps the source
-					// for later steps.
-					Url outUrl = sourceUrl.ToFolder().AddFile(sourceUrl.Name).ToUrl();
+					// The XML file goes into the temporary folder with the source's name and an
+					// .xml extension, for example Guide.docx becomes Guide.xml. Tag keeps the
+					// source for later steps.
+					Url outUrl = mTempUrl.AddFile(sourceUrl.Name).ToUrl();
 					outUrl.Extension = "xml";
 					outUrl.Tag = sourceUrl;
 					mOutUrls.Add(outUrl);

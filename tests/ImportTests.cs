@@ -154,6 +154,8 @@ namespace TELTATRO.Tests
 					wizard.PropertyBag["attribute_SourceFiles"] = string.Join("|", files);
 					wizard.PropertyBag["attribute_TopicStyles"] = "Heading 1";
 					wizard.PropertyBag["attribute_MaxCharLimit"] = "500";
+					File.WriteAllText(Path.Combine(dir, "style.css"), "p { color: red; }");
+					wizard.PropertyBag["attribute_Stylesheet"] = Path.Combine(dir, "style.css");
 					wizard.Show();
 					Application.DoEvents();
 					Click(wizard, "Next >");
@@ -173,7 +175,8 @@ namespace TELTATRO.Tests
 					Assert.True(resultsShown);
 				}
 				string root = Path.Combine(dir, "Help"), content = Path.Combine(root, "Content");
-				Assert.True(File.Exists(Path.Combine(root, "Help.flprj")));
+				Assert.Equal("Content/Resources/Stylesheets/style.css", (string)XDocument.Load(Path.Combine(root, "Help.flprj")).Root.Attribute("MasterStylesheet"));
+				Assert.True(File.Exists(Path.Combine(content, "Resources", "Stylesheets", "style.css")));
 				Assert.Contains("<h1>Getting Started</h1>", Read(content, "Getting_Started.htm"));
 				Assert.True(File.Exists(Path.Combine(content, "Long_Part1.htm")));
 				Assert.True(File.Exists(Path.Combine(dir, "Guide.flimp")));
@@ -202,7 +205,7 @@ namespace TELTATRO.Tests
 		/// <summary>The scan as ImporterController.ScanSourceFiles runs it without UI.</summary>
 		static SaveAsXmlProgressDialog Scan(ImporterController controller, string file, IMsWordWrapper word = null)
 		{
-			SaveAsXmlProgressDialog dlg = new SaveAsXmlProgressDialog { Urls = new UrlList(new[] { file }), Controller = controller, ExecContext = controller.ExecContext };
+			SaveAsXmlProgressDialog dlg = new SaveAsXmlProgressDialog { Urls = new UrlList(new[] { file }), Controller = controller, ExecContext = controller.ExecContext, TempUrl = controller.TempFolder };
 			if (word != null)
 				typeof(SaveAsXmlProgressDialog).GetField("mWordWrapper", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dlg, word);
 			dlg.Scan(true);
@@ -215,15 +218,16 @@ namespace TELTATRO.Tests
 			string dir = NewDir();
 			try
 			{
-				string guide = Docs(dir)[0], xml = Path.ChangeExtension(guide, "xml");
+				string guide = Docs(dir)[0], temp = Directory.CreateDirectory(Path.Combine(dir, "temp")).FullName, xml = Path.Combine(temp, "Guide.xml");
 				CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null);
-				ImporterController controller = new ImporterController { RunWithoutUI = true, ImportDocument = doc };
+				ImporterController controller = new ImporterController { RunWithoutUI = true, ImportDocument = doc, TempFolder = new Url(temp) };
 				SaveAsXmlProgressDialog missing = Scan(controller, Path.Combine(dir, "Missing.docx"));
 				Assert.True(missing.Failed);
 				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Missing MS Word document.") && m.Contains("Missing.docx"));
 				Assert.Empty(doc.UsedParagraphStyles);
 
 				Assert.False(Scan(controller, guide).Failed);
+				Assert.False(File.Exists(Path.ChangeExtension(guide, "xml")));
 				File.WriteAllText(guide, "not a zip");
 				File.SetLastWriteTime(xml, DateTime.Now.AddMinutes(1));
 				SaveAsXmlProgressDialog reused = Scan(controller, guide);
@@ -238,6 +242,8 @@ namespace TELTATRO.Tests
 				Assert.True(Scan(controller, guide).Failed);
 				Assert.False(File.Exists(xml));
 				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Error converting the following document:"));
+				doc.Files = new UrlList(new[] { guide });
+				Assert.False(controller.ScanSourceFiles());
 
 				DocxBuilder.Write(guide, new[] { ("Normal", "Text") });
 				Assert.True(Scan(controller, guide, new ForeignXmlWord("<html><body/></html>")).Failed);

@@ -145,8 +145,8 @@ namespace TELTATRO.Tests
 			ToSources();
 			Add(doc);
 			Click(Next);
-			string xml = Path.ChangeExtension(doc, "xml");
-			Assert.True(File.Exists(xml), "the scan converts the document through the Word stand-in");
+			string xml = Path.Combine(mWiz.TempFolder.ToFileSystemPath(), "Guide.xml");
+			Assert.True(File.Exists(xml), "the scan converts the document through the Word stand-in into its temporary folder");
 
 			List<string> order = new List<string> { "ProjectInfoMS Word", "SourceFilesMS Word", mWiz.CurrentPageName };
 			while (Get<Button>(Next).Enabled)

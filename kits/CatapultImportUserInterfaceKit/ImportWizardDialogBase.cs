@@ -87,8 +87,8 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 		}
 
 		/// <summary>
-		/// Finish: checks the required program, configures a controller for the target, copies the
-		/// stylesheet, writes the import file and runs the import. False keeps the wizard open.
+		/// Finish: checks the required program, configures a controller for the target, writes the
+		/// import file, copies the stylesheet and runs the import. False keeps the wizard open.
 		/// </summary>
 		protected override bool OnFinish()
 		{
@@ -106,12 +106,12 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 			{
 				return false;
 			}
+			WriteImportDocument(targetFolder);
 			CheckStylesheets();
 			if (PrimaryCss != null)
 			{
 				controller.PrimaryCss = PrimaryCss;
 			}
-			WriteImportDocument(targetFolder);
 			Task<bool> import = controller.ImportAsync();
 			// With dialogs the controller finishes synchronously; otherwise keep the UI alive.
 			while (!import.IsCompleted)

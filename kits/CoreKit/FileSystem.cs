@@ -60,7 +60,7 @@ namespace TELTATRO.CoreKit
 			}
 		}
 
-		/// <summary>Opens the file with the application registered for the verb ("default": the default one).</summary>
+		/// <summary>Opens the file with the application registered for the verb ("default": the default one); reports a file that can't be opened.</summary>
 		public void SendFile(string verb, IUrl url)
 		{
 			ProcessStartInfo info = new ProcessStartInfo(LocalPath(url)) { UseShellExecute = true };
@@ -68,7 +68,14 @@ namespace TELTATRO.CoreKit
 			{
 				info.Verb = verb;
 			}
-			Process.Start(info);
+			try
+			{
+				Process.Start(info);
+			}
+			catch (Exception ex)
+			{
+				UA.ReportException(ex.Message + "\n\n" + LocalPath(url));
+			}
 		}
 
 		/// <summary>Copies a file, replacing the target and keeping the source's last-write time.</summary>
