@@ -48,7 +48,10 @@ namespace TELTATRO.Tests
 			return doc;
 		}
 
-		/// <summary>A new project dir/Help from the two documents, the way the WPF wizard runs it (no dialogs), off the test thread so no WinForms context holds its continuations.</summary>
+		/// <summary>The import, off the test thread so no WinForms context holds its continuations.</summary>
+		static bool Run(Func<Task<bool>> import) => Task.Run(import).Result;
+
+		/// <summary>A new project dir/Help from the two documents, the way the WPF wizard runs it (no dialogs).</summary>
 		static string ImportNew(string dir, string[] files)
 		{
 			CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null) { Files = new UrlList(files), UseMaxCharLimit = true, MaxCharLimit = 500,
@@ -61,7 +64,7 @@ namespace TELTATRO.Tests
 			bag["attribute_ProjectFolder"] = dir;
 			WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(bag, new ExecContext(), doc);
 			Assert.True(wrapper.ScanSourceFiles());
-			Assert.True(Task.Run(() => wrapper.ImportAsync(null)).Result);
+			Assert.True(Run(() => wrapper.ImportAsync(null)));
 			return Path.Combine(dir, "Help");
 		}
 
@@ -109,11 +112,11 @@ namespace TELTATRO.Tests
 				string root = ImportNew(dir, Docs(dir));
 				string[] files = Docs(dir, "Other Part");
 				string content = Path.Combine(root, "Content");
-				CatapultProject project = CatapultProject.Load(new Url(Path.Combine(root, "Help.flprj")));
+				CatapultProject project = new CatapultProject { SourceUrl = new Url(Path.Combine(root, "Help.flprj")) };
 				CatapultImportWordFile doc = Load(Path.Combine(root, "Project", "Imports", "Guide.flimp"));
 				WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(null, new ExecContext(), doc, false);
 				Assert.True(wrapper.ScanSourceFiles());
-				Assert.True(Task.Run(() => wrapper.ImportAsync(project)).Result);
+				Assert.True(Run(() => wrapper.ImportAsync(project)));
 				Assert.Contains("<title>Other Part</title>", Read(content, "Other_Part.htm"));
 				// Outputs of the last import (GeneratedFiles) are replaced: same names written over, not numbered.
 				Assert.True(File.Exists(Path.Combine(content, "Getting_Started.htm")) && !File.Exists(Path.Combine(content, "Getting_Started1.htm")));
@@ -160,9 +163,9 @@ namespace TELTATRO.Tests
 					Application.DoEvents();
 					Click(wizard, "Next >");
 					Click(wizard, "Next >");
-					Assert.Equal("BreakOnStylesMS Word", wizard.CurrentPageName);
+					Assert.True(wizard.FindPage("BreakOnStylesMS Word").Visible);
 					Click(wizard, "Next >");
-					Assert.Equal("OptionsMS Word", wizard.CurrentPageName);
+					Assert.True(wizard.FindPage("OptionsMS Word").Visible);
 					All(wizard).OfType<CheckBox>().First(c => c.Name == "sync_attribute_UseMaxCharLimit").Checked = true;
 					timer.Start();
 					Click(wizard, "Finish");

@@ -40,7 +40,13 @@ namespace TELTATRO.Tests
 
 		static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
-		Control Cur => mWiz.FindPage(mWiz.CurrentPageName);
+		static readonly string[] Pages = { "ProjectInfoMS Word", "SourceFilesMS Word", "BreakOnStylesMS Word", "OptionsMS Word",
+			"SelectStylesheetMS Word", "MapStylesParaMS Word", "MapStylesCharMS Word" };
+
+		/// <summary>The key of the page shown.</summary>
+		string Page => Pages.First(n => mWiz.FindPage(n).Visible);
+
+		Control Cur => mWiz.FindPage(Page);
 
 		/// <summary>A control of the current page by name, else a wizard button by text.</summary>
 		T Get<T>(string name) where T : Control => All(Cur).Concat(All(mWiz)).OfType<T>().First(c => c.Name == name || c.Text == name);
@@ -100,7 +106,7 @@ namespace TELTATRO.Tests
 			Set("sync_attribute_ProjectName", "Proj");
 			Set("sync_attribute_ProjectFolder", mDir);
 			Click(Next);
-			Assert.Equal("SourceFilesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SourceFilesMS Word", Page);
 		}
 
 		/// <summary>Opens the wizard and scans a fresh .docx: the wizard stands on the new-topic styles page.</summary>
@@ -111,7 +117,7 @@ namespace TELTATRO.Tests
 			ToSources();
 			Add(doc);
 			Click(Next);
-			Assert.Equal("BreakOnStylesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("BreakOnStylesMS Word", Page);
 			return doc;
 		}
 
@@ -140,7 +146,7 @@ namespace TELTATRO.Tests
 				string key = c.Name.Substring(5);
 				mWiz.PropertyBag[key] = c is CheckBox ? (object)!mWiz.PropertyBag.GetBoolean(key, false) : "4" + key.Length;
 			}
-			Assert.Equal("ProjectInfoMS Word", mWiz.CurrentPageName);
+			Assert.Equal("ProjectInfoMS Word", Page);
 			Assert.False(Get<Button>(Back).Enabled);
 			ToSources();
 			Add(doc);
@@ -148,12 +154,12 @@ namespace TELTATRO.Tests
 			string xml = Path.Combine(mWiz.TempFolder.ToFileSystemPath(), "Guide.xml");
 			Assert.True(File.Exists(xml), "the scan converts the document through the Word stand-in into its temporary folder");
 
-			List<string> order = new List<string> { "ProjectInfoMS Word", "SourceFilesMS Word", mWiz.CurrentPageName };
+			List<string> order = new List<string> { "ProjectInfoMS Word", "SourceFilesMS Word", Page };
 			while (Get<Button>(Next).Enabled)
 			{
 				Click(Next);
-				order.Add(mWiz.CurrentPageName);
-				if (mWiz.CurrentPageName == "OptionsMS Word")
+				order.Add(Page);
+				if (Page == "OptionsMS Word")
 				{
 					foreach (Control c in options)
 						Assert.Equal(mWiz.PropertyBag[c.Name.Substring(5)].ToString(), c is CheckBox box ? box.Checked.ToString() : c.Text);
@@ -161,12 +167,11 @@ namespace TELTATRO.Tests
 					Assert.Equal("31", Bag("attribute_FilenameLength"));
 				}
 			}
-			Assert.Equal(new[] { "ProjectInfoMS Word", "SourceFilesMS Word", "BreakOnStylesMS Word", "OptionsMS Word",
-				"SelectStylesheetMS Word", "MapStylesParaMS Word", "MapStylesCharMS Word" }, order);
+			Assert.Equal(Pages, order);
 			for (int i = order.Count - 2; i >= 0; i--)
 			{
 				Click(Back);
-				Assert.Equal(order[i], mWiz.CurrentPageName);
+				Assert.Equal(order[i], Page);
 			}
 			Assert.False(Get<Button>(Back).Enabled);
 
@@ -186,7 +191,7 @@ namespace TELTATRO.Tests
 				Set("sync_attribute_ProjectName", bad[0]);
 				Set("sync_attribute_ProjectFolder", bad[1]);
 				Click(Next);
-				Assert.Equal("ProjectInfoMS Word", mWiz.CurrentPageName);
+				Assert.Equal("ProjectInfoMS Word", Page);
 			}
 			string err = mErr.ToString();
 			Assert.Contains("already exists", err);
@@ -196,7 +201,7 @@ namespace TELTATRO.Tests
 
 			Set("sync_attribute_ProjectFolder", mDir);
 			Click(Next);
-			Assert.Equal("SourceFilesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SourceFilesMS Word", Page);
 			Assert.Equal("Fresh", Bag("attribute_ProjectName"));
 			Assert.Equal(mDir, Bag("attribute_ProjectFolder"));
 		}
@@ -230,7 +235,7 @@ namespace TELTATRO.Tests
 
 			File.Delete(b);
 			Click(Next);
-			Assert.Equal("SourceFilesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SourceFilesMS Word", Page);
 			Assert.Contains("Missing source file", mErr.ToString());
 			grid.ClearSelection();
 			grid.Rows[1].Selected = true;
@@ -238,7 +243,7 @@ namespace TELTATRO.Tests
 
 			Add(Docx("c#d.docx"));
 			Click(Next);
-			Assert.Equal("SourceFilesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SourceFilesMS Word", Page);
 			Assert.Contains("Illegal filename", mErr.ToString());
 			grid.ClearSelection();
 			grid.Rows[1].Selected = true;
@@ -250,7 +255,7 @@ namespace TELTATRO.Tests
 			Add(bad);
 			When(f => f is SaveAsXmlProgressDialog && f.CancelButton is Button close && close.Text == "Close", f => ((Button)f.CancelButton).PerformClick());
 			Click(Next);
-			Assert.Equal("SourceFilesMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SourceFilesMS Word", Page);
 			Assert.Contains("Error converting the following document", mErr.ToString());
 			Assert.False(mWiz.FinishButton.Enabled);
 		}
@@ -283,10 +288,10 @@ namespace TELTATRO.Tests
 			ToStyles();
 			Click(Next);
 			Click(Next);
-			Assert.Equal("SelectStylesheetMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SelectStylesheetMS Word", Page);
 			Set("sync_attribute_Stylesheet", Path.Combine(mDir, "missing.css"));
 			Click(Next);
-			Assert.Equal("SelectStylesheetMS Word", mWiz.CurrentPageName);
+			Assert.Equal("SelectStylesheetMS Word", Page);
 			Assert.Contains("missing.css does not exist", mErr.ToString());
 
 			string css = Path.Combine(mDir, "site.css");
@@ -296,7 +301,7 @@ namespace TELTATRO.Tests
 			Assert.Equal("False", Bag("attribute_PreserveSourceStyles"));
 			Assert.False(Get<CheckBox>("sync_attribute_ConvertInlineFormatting").Enabled);
 			Click(Next);
-			Assert.Equal("MapStylesParaMS Word", mWiz.CurrentPageName);
+			Assert.Equal("MapStylesParaMS Word", Page);
 
 			var para = mWiz.ImportDocument.ParagraphStylesMap;
 			DataGridView src = Get<DataGridView>("mTable"), tgt = Get<DataGridView>("mTargetTable");
@@ -319,7 +324,7 @@ namespace TELTATRO.Tests
 			Assert.Null(src.SelectedRows[0].Cells["TargetStyle"].Value);
 
 			Click(Next);
-			Assert.Equal("MapStylesCharMS Word", mWiz.CurrentPageName);
+			Assert.Equal("MapStylesCharMS Word", Page);
 			var chars = mWiz.ImportDocument.CharacterStylesMap;
 			src = Get<DataGridView>("mTable");
 			tgt = Get<DataGridView>("mTargetTable");

@@ -63,13 +63,10 @@ namespace TELTATRO.AppKit
 		EditDocuments,
 	}
 
-	/// <summary>Answer of a yes/no prompt that may apply to all items.</summary>
+	/// <summary>Answer of a check-out prompt: go on, or cancel.</summary>
 	public enum DialogAllResult
 	{
 		Yes,
-		YesToAll,
-		No,
-		NoToAll,
 		Cancel,
 	}
 }

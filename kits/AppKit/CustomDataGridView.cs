@@ -1,13 +1,9 @@
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace TELTATRO.AppKit
 {
-	/// <summary>
-	/// A DataGridView with the framework's designer settings; it can number its rows and remove
-	/// rows on Delete.
-	/// </summary>
+	/// <summary>A DataGridView with the framework's designer settings.</summary>
 	public class CustomDataGridView : DataGridView
 	{
 		public bool AutoCommitCheckBoxes { get; set; }
@@ -36,30 +32,5 @@ namespace TELTATRO.AppKit
 		public string SyncXmlRoot { get; set; }
 		public string Language { get; set; }
 		public string ListValueColumn { get; set; }
-
-		/// <summary>With DisplayRowIndeces, draws the 1-based row number in the row header.</summary>
-		protected override void OnRowPostPaint(DataGridViewRowPostPaintEventArgs e)
-		{
-			base.OnRowPostPaint(e);
-			if (DisplayRowIndeces && RowHeadersVisible)
-			{
-				Rectangle header = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, RowHeadersWidth - RowIndexFormatRightMargin, e.RowBounds.Height);
-				e.Graphics.DrawString((e.RowIndex + 1).ToString(), Font, SystemBrushes.ControlText, header, RowIndexFormat ?? new StringFormat());
-			}
-		}
-
-		/// <summary>Delete removes the selected rows (RemoveSelectedRowsOnDelete) or the current row (RemoveRowsOnDelete).</summary>
-		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Delete && !IsCurrentCellInEditMode && (RemoveSelectedRowsOnDelete || RemoveRowsOnDelete))
-			{
-				foreach (DataGridViewRow row in (RemoveSelectedRowsOnDelete ? SelectedRows.Cast<DataGridViewRow>() : new[] { CurrentRow }).Where(r => r != null && !r.IsNewRow).ToList())
-				{
-					Rows.Remove(row);
-				}
-				return true;
-			}
-			return base.ProcessDataGridViewKey(e);
-		}
 	}
 }

@@ -22,7 +22,6 @@ namespace TELTATRO.AppKit
 		private readonly Dictionary<Control, Dictionary<string, object>> mControlProperties = new Dictionary<Control, Dictionary<string, object>>();
 		private readonly Dictionary<Control, object> mDefaultValues = new Dictionary<Control, object>();
 		private readonly HashSet<Control> mHooked = new HashSet<Control>();
-		private readonly StringBuilder mLog = new StringBuilder();
 		private PropertyBag mPropertyBag;
 		private PropertyBag mAcceptPropertyBag;
 		private ExecContext mExecContext;
@@ -98,12 +97,6 @@ namespace TELTATRO.AppKit
 		public bool Aborted { get; private set; }
 
 		public bool Failed { get; set; }
-
-		/// <summary>The text written by Log.</summary>
-		public string OutputLog
-		{
-			get { return mLog.ToString(); }
-		}
 
 		public virtual ProgressBar ProgressBar
 		{
@@ -496,13 +489,9 @@ namespace TELTATRO.AppKit
 			}
 		}
 
-		/// <summary>Appends a line to the output log and shows it in the StatusBox.</summary>
+		/// <summary>Shows the text in the StatusBox.</summary>
 		public void Log(string category, string text)
 		{
-			lock (mLog)
-			{
-				mLog.AppendLine(category + ": " + text);
-			}
 			SetStatus(text);
 		}
 
@@ -569,7 +558,7 @@ namespace TELTATRO.AppKit
 
 		private bool IsSyncable(Control c)
 		{
-			return c is CheckBox || c is ComboBox || c is TextBoxBase || c is NumericUpDown || IsRadioPanel(c)
+			return c is CheckBox || c is ComboBox || c is TextBoxBase || IsRadioPanel(c)
 				|| (c is DataGridView && IsControlPropertySet(c, "valueList"));
 		}
 
@@ -602,16 +591,12 @@ namespace TELTATRO.AppKit
 			}
 		}
 
-		/// <summary>The value a sync control holds: bool, number, text, radio Tag or a delimited list.</summary>
+		/// <summary>The value a sync control holds: bool, text, radio Tag or a delimited list.</summary>
 		private object GetControlValue(Control c)
 		{
 			if (c is CheckBox)
 			{
 				return ((CheckBox)c).Checked;
-			}
-			if (c is NumericUpDown)
-			{
-				return (int)((NumericUpDown)c).Value;
 			}
 			if (c is DataGridView)
 			{
@@ -636,15 +621,6 @@ namespace TELTATRO.AppKit
 				{
 					bool on;
 					((CheckBox)c).Checked = value is bool ? (bool)value : (bool.TryParse(text, out on) && on);
-				}
-				else if (c is NumericUpDown)
-				{
-					NumericUpDown n = (NumericUpDown)c;
-					decimal d;
-					if (decimal.TryParse(text, out d))
-					{
-						n.Value = Math.Max(n.Minimum, Math.Min(n.Maximum, d));
-					}
 				}
 				else if (c is DataGridView)
 				{
@@ -815,10 +791,6 @@ namespace TELTATRO.AppKit
 				else if (c is CheckBox)
 				{
 					((CheckBox)c).CheckedChanged += delegate { UserEdit(control); };
-				}
-				else if (c is NumericUpDown)
-				{
-					((NumericUpDown)c).ValueChanged += delegate { UserEdit(control); };
 				}
 				else if (c is ComboBox)
 				{

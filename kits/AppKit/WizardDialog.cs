@@ -104,12 +104,6 @@ namespace TELTATRO.AppKit
 		/// <summary>True while Finish is processed.</summary>
 		public bool InClosing { get; private set; }
 
-		/// <summary>The key of the page shown.</summary>
-		public string CurrentPageName
-		{
-			get { return mCurrentName; }
-		}
-
 		internal override IEnumerable<Dialog> ChildDialogs
 		{
 			get { return mPages.Select(p => p.Value); }

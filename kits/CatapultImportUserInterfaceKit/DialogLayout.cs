@@ -40,17 +40,5 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 			form.ResumeLayout(false);
 			return label;
 		}
-
-		/// <summary>The url's path relative to root when it lies under root, else its full path.</summary>
-		public static string RelativePath(string path, string root)
-		{
-			root = root.TrimEnd('/', '\\');
-			if (root.Length > 0 && path.Length > root.Length + 1 && path.StartsWith(root, System.StringComparison.OrdinalIgnoreCase)
-				&& (path[root.Length] == '/' || path[root.Length] == '\\'))
-			{
-				return path.Substring(root.Length + 1);
-			}
-			return path;
-		}
 	}
 }

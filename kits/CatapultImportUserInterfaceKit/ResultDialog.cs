@@ -32,13 +32,12 @@ namespace TELTATRO.CatapultImportUserInterfaceKit
 		private void FillList()
 		{
 			mList.Items.Clear();
-			string root = ProjectRoot != null ? ProjectRoot.ToFileSystemPath() : "";
 			int count = 0;
 			if (OutUrls != null)
 			{
 				foreach (UrlTimeStamp item in OutUrls)
 				{
-					mList.Items.Add(DialogLayout.RelativePath(item.Url.ToFileSystemPath(), root));
+					mList.Items.Add(item.Url.ToRelative(ProjectRoot ?? new Url("")).ToFileSystemPath());
 					count++;
 				}
 			}

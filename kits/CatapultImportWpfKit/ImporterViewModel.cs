@@ -26,7 +26,6 @@ namespace TELTATRO.CatapultImportWpfKit
 			PropertyBag = propertyBag;
 			OpenedFromEditor = openedFromEditor;
 			ImportAsNewProject = isNewProject;
-			IsInNewProjectWizard = isInNewProjectWizard;
 			ExecContext = new ExecContext();
 			CurrentProject = ImportWizardDialogBase.HostProject;
 			CreateImporterControllerWrapper(isNewProject);
@@ -41,7 +40,6 @@ namespace TELTATRO.CatapultImportWpfKit
 		public ExecContext ExecContext { get; }
 		public bool OpenedFromEditor { get; }
 		public bool ImportAsNewProject { get; }
-		public bool IsInNewProjectWizard { get; }
 
 		/// <summary>The project open in the host; null when none is open.</summary>
 		public CatapultProject CurrentProject { get; }

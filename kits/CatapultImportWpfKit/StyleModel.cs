@@ -26,9 +26,6 @@ namespace TELTATRO.CatapultImportWpfKit
 		public StyleMappingType Type { get; }
 		public string Name { get; }
 
-		/// <summary>The CSS rule behind the style, for its preview; null if it has none.</summary>
-		public object CssRules { get; set; }
-
 		public override string ToString() => Name;
 	}
 
@@ -37,12 +34,8 @@ namespace TELTATRO.CatapultImportWpfKit
 	{
 		public MappedStyle(StyleMappingType sourceType, bool autoMapped)
 		{
-			SourceType = sourceType;
-			AutoMapped = autoMapped;
 		}
 
-		public StyleMappingType SourceType { get; }
-		public bool AutoMapped { get; }
 		public string DisplaySourceStyleName { get; set; }
 		public StyleCategory StyleCategory { get; set; }
 

@@ -78,10 +78,7 @@ namespace TELTATRO.CatapultImportWpfKit
 
 		protected ImportStyleListBoxItem GetImportStyleListItem(CssComputedStylesheet sheet, StyleMappingType type, string selector, object cssRules)
 		{
-			return new ImportStyleListBoxItem(type, selector)
-			{
-				CssRules = cssRules ?? sheet?.Rules.FirstOrDefault(r => r.SelectorString == selector)
-			};
+			return new ImportStyleListBoxItem(type, selector);
 		}
 
 		/// <summary>The chosen value of every mapped style that starts a new topic (groups that allow it only).</summary>

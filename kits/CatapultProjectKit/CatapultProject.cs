@@ -62,20 +62,6 @@ namespace TELTATRO.CatapultProjectKit
 			doc.Save(SourceUrl.ToFileSystemPath());
 		}
 
-		/// <summary>Reads a project file written by Save.</summary>
-		public static CatapultProject Load(IUrl url)
-		{
-			CatapultProject project = new CatapultProject { SourceUrl = url };
-			XmlDocument doc = new XmlDocument();
-			doc.Load(url.ToFileSystemPath());
-			string css = doc.DocumentElement.GetAttribute("MasterStylesheet");
-			if (css.Length > 0)
-			{
-				project.MasterStylesheet = new Url(Path.GetFullPath(Path.Combine(project.BaseUrl.ToFileSystemPath(), css)));
-			}
-			return project;
-		}
-
 		private static string MakeRelative(string root, string path)
 		{
 			string prefix = root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;

@@ -38,16 +38,6 @@ namespace TELTATRO.CommonInterfacesKit
 			}
 		}
 
-		public IEnumerable<string> Keys
-		{
-			get { return mValues.Keys; }
-		}
-
-		public bool Contains(string key)
-		{
-			return mValues.ContainsKey(Normalize(key));
-		}
-
 		/// <summary>The value as text (ToString of a non-string value), or null when absent.</summary>
 		public string GetString(string key)
 		{

@@ -16,7 +16,6 @@ namespace TELTATRO.CoreKit
 
 		public string Status { get; private set; } = "";
 		public int Progress2 { get; private set; }
-		public int Progress2Maximum { get; private set; }
 		public Exception LastException { get; set; }
 
 		public bool IsAborted
@@ -63,7 +62,6 @@ namespace TELTATRO.CoreKit
 			lock (mLock)
 			{
 				Progress2 = value;
-				Progress2Maximum = maximum;
 			}
 		}
 

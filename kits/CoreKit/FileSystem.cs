@@ -153,13 +153,9 @@ namespace TELTATRO.CoreKit
 			Directory.CreateDirectory(LocalPath(target));
 		}
 
-		/// <summary>The local path of the url; other addresses are not served.</summary>
+		/// <summary>The local path of the url.</summary>
 		protected static string LocalPath(IUrl url)
 		{
-			if (Shared.IsSharePointUrl(url))
-			{
-				throw new NotSupportedException("Only local files are supported: " + url);
-			}
 			return url.ToFileSystemPath();
 		}
 

@@ -12,11 +12,6 @@ namespace TELTATRO.CoreKit
 			mSegments = segments ?? new string[0];
 		}
 
-		public int Count
-		{
-			get { return mSegments.Length; }
-		}
-
 		/// <summary>The segment at that index, or null when out of range.</summary>
 		public string TryGetAt(int index)
 		{

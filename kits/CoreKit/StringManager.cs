@@ -32,18 +32,13 @@ namespace TELTATRO.CoreKit
 	}
 
 	/// <summary>
-	/// Puts the product name into texts that name the product.
+	/// Texts that name the product, as this product shows them: unchanged.
 	/// </summary>
 	public static class Branding
 	{
-		private const string DefaultProductName = "Flare";
-
-		/// <summary>The name shown for the product; texts are written with the default name.</summary>
-		public static string ProductName { get; set; } = DefaultProductName;
-
 		public static string GetBrandedString(string text)
 		{
-			return (text == null || ProductName == DefaultProductName) ? text : text.Replace(DefaultProductName, ProductName);
+			return text;
 		}
 	}
 

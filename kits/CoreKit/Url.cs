@@ -23,10 +23,6 @@ namespace TELTATRO.CoreKit
 		public Url(string url, UrlParseOptions options, UriKind kind)
 		{
 			mPath = (options == UrlParseOptions.Plain) ? (url ?? "") : Normalize(url);
-			if (kind == UriKind.Absolute && !IsRooted)
-			{
-				throw new UriFormatException("Not an absolute url: " + url);
-			}
 		}
 
 		public Url(IUrl url)

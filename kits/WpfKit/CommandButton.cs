@@ -23,7 +23,7 @@ namespace TELTATRO.WpfKit
 			{
 				if (Content == null)
 				{
-					Content = Command.MenuTitle;
+					Content = AppCommand.MenuTitle;
 				}
 				CommandManager.RequerySuggested += _requery;
 				Refresh();
@@ -44,19 +44,19 @@ namespace TELTATRO.WpfKit
 
 		public Type CommandType { get; set; }
 
-		public Command Command => _command ?? (_command = (Command)Activator.CreateInstance(CommandType));
+		private Command AppCommand => _command ?? (_command = (Command)Activator.CreateInstance(CommandType));
 
 		/// <summary>Asks the responder chain whether the command is available.</summary>
 		public void Refresh()
 		{
-			var cc = new CommandContext(Command, true);
+			var cc = new CommandContext(AppCommand, true);
 			IsEnabled = WpfCommandRouter.Update(this, cc) && cc.Enabled;
 		}
 
 		protected override async void OnClick()
 		{
 			base.OnClick();
-			await WpfCommandRouter.ExecuteAsync(this, new CommandContext(Command, false));
+			await WpfCommandRouter.ExecuteAsync(this, new CommandContext(AppCommand, false));
 			Refresh();
 		}
 

@@ -1,27 +1,18 @@
-using System;
 using System.Windows;
 using System.Windows.Input;
 using TELTATRO.AppKit;
-using TELTATRO.CatapultImportWpfKit;
 
 namespace TELTATRO.WpfKit
 {
 	/// <summary>
 	/// A WPF window at the top of the responder chain: its command buttons route FinishCommand and
-	/// CancelCommand to its responder methods (Esc sends CancelCommand), and CleanUp runs when it closes.
+	/// CancelCommand to its responder methods, and CleanUp runs when it closes.
 	/// </summary>
 	public class WpfDialog : Window, IResponder
 	{
 		public WpfDialog()
 		{
 			Closed += (s, e) => CleanUp();
-			PreviewKeyDown += async (s, e) =>
-			{
-				if (e.Key == Key.Escape)
-				{
-					e.Handled = await WpfCommandRouter.ExecuteAsync(this, new CommandContext(new CancelCommand(), false));
-				}
-			};
 		}
 
 		/// <summary>Help topic of the dialog.</summary>
