@@ -55,7 +55,8 @@ namespace TELTATRO.CatapultMsWordImportKit
 		}
 
 		/// <summary>
-		/// A mapped style gives the target's element and class ("(MS Word Style)" keeps the Word style as class);
+		/// A mapped style gives the target's element and class ("(MS Word Style)" keeps the Word style as class, a target of
+		/// type Word keeps the Word style's CSS under its own class);
 		/// an unmapped one gives the default element, with the Word style as class when source styles are preserved.
 		/// </summary>
 		private Tuple<string, string> Map(ImportStyleMap map, WordMLDocument doc, WordStyle style, string name, string defaultTag)
@@ -68,9 +69,9 @@ namespace TELTATRO.CatapultMsWordImportKit
 				int dot = target.Key.IndexOf('.');
 				tag = (dot < 0 ? target.Key : target.Key.Substring(0, dot)).Trim();
 				cls = dot < 0 ? null : target.Key.Substring(dot + 1);
-				if (cls == WordStyleMarker)
+				if (cls == WordStyleMarker || (cls != null && target.Value == "Word"))
 				{
-					cls = WordClass(doc, style, tag.Length == 0 ? "span" : tag, name);
+					cls = WordClass(doc, style, tag.Length == 0 ? "span" : tag, cls == WordStyleMarker ? name : cls);
 					tag = tag.Length == 0 ? "span" : tag;
 				}
 			}
