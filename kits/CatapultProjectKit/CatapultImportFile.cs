@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml;
+using System.Xml.Serialization;
 using TELTATRO.CommonInterfacesKit;
 using TELTATRO.CoreKit;
 
@@ -12,8 +13,8 @@ namespace TELTATRO.CatapultProjectKit
 {
 	/// <summary>
 	/// An import file: the source files of an import and its settings, saved as XML. Every public
-	/// read-write property of a simple type (bool, int, string, enum, IUrl, DateTime) is a setting and
-	/// is saved as an attribute; lists are saved as child elements by WriteLists/ReadLists.
+	/// read-write property of a simple type (bool, int, string, enum, IUrl, DateTime) without [XmlIgnore] is a
+	/// setting and is saved as an attribute; lists are saved as child elements by WriteLists/ReadLists.
 	/// </summary>
 	public abstract class CatapultImportFile : IImportFile, INotifyPropertyChanged
 	{
@@ -148,7 +149,7 @@ namespace TELTATRO.CatapultProjectKit
 			foreach (PropertyInfo prop in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
 				Type type = prop.PropertyType;
-				if (prop.GetSetMethod() != null && prop.GetIndexParameters().Length == 0 && (type == typeof(bool) || type == typeof(int)
+				if (prop.GetSetMethod() != null && prop.GetIndexParameters().Length == 0 && !prop.IsDefined(typeof(XmlIgnoreAttribute)) && (type == typeof(bool) || type == typeof(int)
 					|| type == typeof(string) || type.IsEnum || type == typeof(IUrl) || type == typeof(DateTime)))
 				{
 					yield return prop;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
+using System.Xml.Serialization;
 using TELTATRO.CoreKit;
 
 namespace TELTATRO.CatapultProjectKit
@@ -27,6 +28,18 @@ namespace TELTATRO.CatapultProjectKit
 		public bool ConvertInlineFormatting { get => Get<bool>(); set => Set(value); }
 		public bool PreserveMappedStyles { get => Get<bool>(); set => Set(value); }
 		public bool UseLegacyMappingBehavior { get => Get<bool>(); set => Set(value); }
+		/// <summary>The WPF wizard's choice, kept in PreserveSourceStyles and ConvertInlineFormatting as the WinForms wizard sets them.</summary>
+		[XmlIgnore]
+		public InlineFormattingOption InlineFormatting
+		{
+			get => !PreserveSourceStyles ? InlineFormattingOption.RemoveInlineFormatting
+				: ConvertInlineFormatting ? InlineFormattingOption.ConvertInlineFormattingToCssStyles : InlineFormattingOption.KeepInlineFormatting;
+			set
+			{
+				PreserveSourceStyles = value != InlineFormattingOption.RemoveInlineFormatting;
+				ConvertInlineFormatting = value == InlineFormattingOption.ConvertInlineFormattingToCssStyles;
+			}
+		}
 
 		// Tables
 		public TableStyleOption TableStyles { get => Get<TableStyleOption>(); set => Set(value); }
