@@ -302,8 +302,9 @@ namespace TELTATRO.CatapultMsWordImportKit
 		}
 
 		/// <summary>
-		/// The topics of one document: a new one at each paragraph of a new-topic style; short ones merged into the
-		/// next (MinCharLimit), long ones split at block boundaries (MaxCharLimit); titles from the first heading.
+		/// The topics of one document: a new one at each paragraph of a new-topic style and, with UsePageBreaks, at each page
+		/// break; short ones merged into the next (MinCharLimit), long ones split at block boundaries (MaxCharLimit); titles
+		/// from the first heading.
 		/// </summary>
 		private List<Topic> Split(WordMLDocument doc, TopicWriter writer)
 		{
@@ -312,8 +313,10 @@ namespace TELTATRO.CatapultMsWordImportKit
 			for (int i = 0; i < doc.Blocks.Count; i++)
 			{
 				Topic current = topics[topics.Count - 1];
-				if (current.Blocks.Count > 0 && doc.Blocks[i].Name == W + "p" && settings.NewTopicStyles != null
-					&& settings.NewTopicStyles.Contains(doc.ParagraphStyleName(doc.Blocks[i])))
+				bool pageBreak = settings.PageBreaks == PageBreakOption.UsePageBreaks
+					&& (WordMLDocument.PageBreak(doc.Blocks[i]) < 0 || (i > 0 && WordMLDocument.PageBreak(doc.Blocks[i - 1]) > 0));
+				if (current.Blocks.Count > 0 && (pageBreak || (doc.Blocks[i].Name == W + "p" && settings.NewTopicStyles != null
+					&& settings.NewTopicStyles.Contains(doc.ParagraphStyleName(doc.Blocks[i])))))
 				{
 					topics.Add(current = new Topic { Doc = doc });
 				}

@@ -126,13 +126,20 @@ namespace TELTATRO.CatapultMsWordImportKit
 			el.SetAttributeValue("style", keep && !mSettings.ConvertInlineFormatting ? WordCss.Body(direct) : null);
 		}
 
-		/// <summary>Paragraphs (grouped into lists) and tables; empty paragraphs are left out.</summary>
+		/// <summary>Paragraphs (grouped into lists) and tables; empty paragraphs are left out. ConvertPageBreaks keeps each page break as a div.</summary>
 		public List<XElement> RenderBlocks(WordMLDocument doc, IEnumerable<XElement> blocks)
 		{
 			List<XElement> result = new List<XElement>();
 			List<XElement> lists = new List<XElement>();
+			bool breakNext = false;
 			foreach (XElement b in blocks)
 			{
+				if (mSettings.PageBreaks == PageBreakOption.ConvertPageBreaks && (breakNext || WordMLDocument.PageBreak(b) < 0))
+				{
+					lists.Clear();
+					result.Add(new XElement(X + "div", new XAttribute("style", "page-break-before: always;")));
+				}
+				breakNext = WordMLDocument.PageBreak(b) > 0;
 				if (b.Name == W + "tbl")
 				{
 					lists.Clear();

@@ -182,6 +182,22 @@ namespace TELTATRO.CatapultMsWordImportKit
 			return d;
 		}
 
+		/// <summary>
+		/// Where the page break of a paragraph falls: -1 before it (w:pageBreakBefore, or a page break ahead of all its text),
+		/// 1 after it (a page break after text, or in a paragraph without text), 0 for none.
+		/// </summary>
+		public static int PageBreak(XElement block)
+		{
+			XElement before = block.Element(W + "pPr")?.Element(W + "pageBreakBefore");
+			XElement br = block.Descendants(W + "br").FirstOrDefault(e => (string)e.Attribute(W + "type") == "page");
+			if (block.Name != W + "p" || (br == null && (before == null || Val(before) == "off")))
+			{
+				return 0;
+			}
+			Func<bool, bool> text = after => block.Descendants(W + "t").Any(t => t.IsAfter(br) == after && t.Value.Trim().Length > 0);
+			return br == null || (text(true) && !text(false)) ? -1 : 1;
+		}
+
 		/// <summary>The list level of a paragraph (from itself or its style), or null when it is not a list item.</summary>
 		public Tuple<string, int> ListInfo(XElement p)
 		{

@@ -58,6 +58,7 @@ namespace TELTATRO.CatapultProjectKit
 		public string ContinuedLinkFormat { get => Get<string>(); set => Set(value); }
 		public bool AddContinuedFromLinks { get => Get<bool>(); set => Set(value); }
 		public string ContinuedFromLinkFormat { get => Get<string>(); set => Set(value); }
+		public PageBreakOption PageBreaks { get => Get<PageBreakOption>(); set => Set(value); }
 
 		// Other
 		public bool GeneratePageLayouts { get => Get<bool>(); set => Set(value); }
@@ -101,6 +102,7 @@ namespace TELTATRO.CatapultProjectKit
 			ContinuedLinkFormat = "(continued in {title})";
 			AddContinuedFromLinks = false;
 			ContinuedFromLinkFormat = "(continued from {title})";
+			PageBreaks = PageBreakOption.IgnorePageBreaks;
 			GeneratePageLayouts = false;
 			ConvertEquations = true;
 			KeepSourceLinks = false;
