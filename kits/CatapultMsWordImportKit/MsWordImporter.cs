@@ -222,24 +222,15 @@ namespace TELTATRO.CatapultMsWordImportKit
 			string name = Path.GetFileNameWithoutExtension(settings.SourceUrl?.Name ?? docs[0].Name);
 			TopicWriter writer = new TopicWriter(settings, (doc, src) => SaveImage(Path.Combine(resources, "Images"), doc, src));
 
-			// The chosen stylesheet, at its place in the project or else in Resources/Stylesheets; written unless the
-			// project's copy must stay (an old master stylesheet about to be deleted is written again).
 			List<string> sheets = new List<string>();
-			IUrl chosen = settings.Stylesheet;
-			if (chosen != null && !chosen.IsEmpty && chosen.DoesFileExist())
+			string chosen = CopyStylesheet(settings.Stylesheet, Path.Combine(resources, "Stylesheets"));
+			if (chosen != null)
 			{
-				string path = Path.GetFullPath(chosen.ToFileSystemPath());
-				bool inProject = mProjectBase != null && path.StartsWith(mProjectBase + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
-				string css = inProject ? Path.Combine(mBase, path.Substring(mProjectBase.Length + 1)) : Path.Combine(resources, "Stylesheets", chosen.Name);
-				if (!IsProtected(css) && !string.Equals(path, css, StringComparison.OrdinalIgnoreCase))
-				{
-					Directory.CreateDirectory(Path.GetDirectoryName(css));
-					File.Copy(path, css, true);
-					AddOutput(css);
-				}
-				mTaken.Add(css);
-				sheets.Add(css);
+				sheets.Add(chosen);
 			}
+			// The chosen table stylesheet, linked from the topics with a table.
+			string tableSheet = settings.TableStyles == TableStyleOption.CssStylesheetOnly || settings.TableStyles == TableStyleOption.ApplyOriginalTableStyleAndCssSheet
+				? CopyStylesheet(settings.TableStyleSheet, Path.Combine(resources, "TableStyles")) : null;
 
 			List<Topic> topics = new List<Topic>();
 			Dictionary<WordMLDocument, Dictionary<int, string>> layouts = new Dictionary<WordMLDocument, Dictionary<int, string>>();
@@ -289,7 +280,8 @@ namespace TELTATRO.CatapultMsWordImportKit
 					docLayouts.TryGetValue(t.Doc.BlockSections[t.Blocks[0]], out layout);
 				}
 				XElement head = new XElement(X + "head", new XElement(X + "title", t.Title),
-					sheets.Select(css => new XElement(X + "link", new XAttribute("href", TopicWriter.Relative(folder, css)), new XAttribute("rel", "stylesheet"), new XAttribute("type", "text/css"))),
+					sheets.Concat(tableSheet != null && t.Body.Any(e => e.DescendantsAndSelf(X + "table").Any()) ? new[] { tableSheet } : new string[0])
+						.Select(css => new XElement(X + "link", new XAttribute("href", TopicWriter.Relative(folder, css)), new XAttribute("rel", "stylesheet"), new XAttribute("type", "text/css"))),
 					layout == null ? null : new XElement(X + "link", new XAttribute("href", TopicWriter.Relative(folder, layout)), new XAttribute("rel", "page-layout")),
 					settings.KeepSourceLinks ? new XElement(X + "meta", new XAttribute("name", "source"), new XAttribute("content", t.Doc.SourcePath)) : null);
 				XElement body = new XElement(X + "body",
@@ -299,6 +291,29 @@ namespace TELTATRO.CatapultMsWordImportKit
 				Save(new XElement(X + "html", head, body), t.File);
 			}
 			WriteToc(topics, Path.Combine(Path.GetFullPath(TemporaryProject.TocFolder.ToFileSystemPath()), name + "." + CatapultTocFile.Extension));
+		}
+
+		/// <summary>
+		/// A chosen stylesheet, at its place in the project or else in the folder; written unless the project's copy must
+		/// stay (an old master stylesheet about to be deleted is written again). Null when there is no such file.
+		/// </summary>
+		private string CopyStylesheet(IUrl chosen, string folder)
+		{
+			if (chosen == null || chosen.IsEmpty || !chosen.DoesFileExist())
+			{
+				return null;
+			}
+			string path = Path.GetFullPath(chosen.ToFileSystemPath());
+			bool inProject = mProjectBase != null && path.StartsWith(mProjectBase + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
+			string css = inProject ? Path.Combine(mBase, path.Substring(mProjectBase.Length + 1)) : Path.Combine(folder, chosen.Name);
+			if (!IsProtected(css) && !string.Equals(path, css, StringComparison.OrdinalIgnoreCase))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(css));
+				File.Copy(path, css, true);
+				AddOutput(css);
+			}
+			mTaken.Add(css);
+			return css;
 		}
 
 		/// <summary>

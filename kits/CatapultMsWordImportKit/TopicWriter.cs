@@ -324,10 +324,22 @@ namespace TELTATRO.CatapultMsWordImportKit
 				size.Length == 0 ? null : new XAttribute("style", size));
 		}
 
-		/// <summary>A table: header rows (UseHeaderRows, or rows Word repeats), merged cells, widths unless auto-fit.</summary>
+		/// <summary>A table: header rows (UseHeaderRows, or rows Word repeats), merged cells, widths unless auto-fit, its Word table style as class.</summary>
 		private XElement RenderTable(WordMLDocument doc, XElement tbl)
 		{
 			XElement table = new XElement(X + "table");
+			WordStyle tableStyle = doc.Style(WordMLDocument.Val(tbl.Element(W + "tblPr")?.Element(W + "tblStyle")));
+			if (tableStyle != null && (mSettings.TableStyles == TableStyleOption.ApplyOriginalTableStyle || mSettings.TableStyles == TableStyleOption.ApplyOriginalTableStyleAndCssSheet))
+			{
+				string cls = CssHelpers.MakeValidCssClassName(tableStyle.DisplayName);
+				Tuple<SortedDictionary<string, string>, SortedDictionary<string, string>> css = doc.TableDeclarations(tableStyle);
+				Rules["table." + cls] = css.Item1;
+				if (css.Item2.Count > 0)
+				{
+					Rules["table." + cls + " td, table." + cls + " th"] = css.Item2;
+				}
+				table.SetAttributeValue("class", cls);
+			}
 			if (mSettings.AutoFitTables)
 			{
 				table.SetAttributeValue("style", "width: auto;");

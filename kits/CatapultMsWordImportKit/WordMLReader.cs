@@ -18,6 +18,7 @@ namespace TELTATRO.CatapultMsWordImportKit
 		public bool IsDefault;
 		public XElement PPr;
 		public XElement RPr;
+		public XElement Element;	// the w:style itself
 	}
 
 	/// <summary>One Word 2003 XML (WordprocessingML) document: its styles, lists, images and the blocks of its body by section.</summary>
@@ -68,6 +69,7 @@ namespace TELTATRO.CatapultMsWordImportKit
 					BasedOn = Val(s.Element(W + "basedOn")),
 					PPr = s.Element(W + "pPr"),
 					RPr = s.Element(W + "rPr"),
+					Element = s,
 				};
 				style.DisplayName = Val(s.Element(WX + "uiName"), WX) ?? UiName(Val(s.Element(W + "name")) ?? style.Id);
 				doc.Styles[style.Id] = style;
@@ -180,6 +182,18 @@ namespace TELTATRO.CatapultMsWordImportKit
 				WordCss.AddRun(s.RPr, d);
 			}
 			return d;
+		}
+
+		/// <summary>The CSS of a table style, its basedOn chain resolved: the table's (Item1) and its cells' (Item2).</summary>
+		public Tuple<SortedDictionary<string, string>, SortedDictionary<string, string>> TableDeclarations(WordStyle style)
+		{
+			Tuple<SortedDictionary<string, string>, SortedDictionary<string, string>> css = Tuple.Create(
+				new SortedDictionary<string, string> { { "border-collapse", "collapse" } }, new SortedDictionary<string, string>());
+			foreach (WordStyle s in Chain(style))
+			{
+				WordCss.AddTable(s.Element, css.Item1, css.Item2);
+			}
+			return css;
 		}
 
 		/// <summary>
@@ -334,6 +348,28 @@ namespace TELTATRO.CatapultMsWordImportKit
 			Shading(rPr, d);
 		}
 
+		/// <summary>A table style's properties: its borders and shading for the table, inside borders and cell shading for the cells.</summary>
+		public static void AddTable(XElement style, SortedDictionary<string, string> table, SortedDictionary<string, string> cells)
+		{
+			XElement tblPr = style?.Element(W + "tblPr");
+			foreach (XElement b in tblPr?.Element(W + "tblBorders")?.Elements() ?? Enumerable.Empty<XElement>())
+			{
+				string val = WordMLDocument.Val(b);
+				string color = (string)b.Attribute(W + "color");
+				double size;
+				double.TryParse((string)b.Attribute(W + "sz"), NumberStyles.Float, CultureInfo.InvariantCulture, out size);
+				string border = val == null || val == "nil" || val == "none" ? "none" : (Math.Max(size, 2) / 8).ToString("0.##", CultureInfo.InvariantCulture) + "pt "
+					+ (val == "double" || val == "dotted" || val == "dashed" ? val : "solid") + (color == null || color == "auto" ? "" : " #" + color);
+				string side = b.Name.LocalName;
+				foreach (string edge in side == "insideH" ? new[] { "top", "bottom" } : side == "insideV" ? new[] { "left", "right" } : new[] { side })
+				{
+					(side.StartsWith("inside") ? cells : table)["border-" + edge] = border;
+				}
+			}
+			Shading(tblPr, table);
+			Shading(style?.Element(W + "tcPr"), cells);
+		}
+
 		private static void Toggle(XElement pr, string name, SortedDictionary<string, string> d, string property, string on, string off)
 		{
 			XElement e = pr.Element(W + name);
@@ -345,7 +381,7 @@ namespace TELTATRO.CatapultMsWordImportKit
 
 		private static void Shading(XElement pr, SortedDictionary<string, string> d)
 		{
-			string fill = (string)pr.Element(W + "shd")?.Attribute(W + "fill");
+			string fill = (string)pr?.Element(W + "shd")?.Attribute(W + "fill");
 			Set(d, "background-color", fill == null || fill == "auto" ? null : "#" + fill);
 		}
 
