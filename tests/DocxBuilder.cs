@@ -10,8 +10,9 @@ using System.Text.RegularExpressions;
 namespace TELTATRO.Tests
 {
 	/// <summary>
-	/// Writes small .docx files for tests. In a paragraph's text "{StyleId:text}" is a run in that character style and
-	/// "{image}" a 1x1 PNG. Styles: Normal, Heading1/Heading2 ("heading 1/2", based on Normal), Emphasis (character).
+	/// Writes small .docx files for tests. In a paragraph's text "{StyleId:text}" is a run in that character style ("{b:text}"
+	/// directly bold), "{image}" a 1x1 PNG and "{page}" a page break. Styles: Normal, Heading1/Heading2 ("heading 1/2", based on
+	/// Normal), Emphasis (character), GridTable ("Grid Table": borders, shaded cells).
 	/// </summary>
 	internal static class DocxBuilder
 	{
@@ -25,7 +26,9 @@ namespace TELTATRO.Tests
 			+ Style("paragraph", "Heading1", "heading 1", "Normal", "<w:pPr><w:outlineLvl w:val=\"0\"/></w:pPr><w:rPr><w:b/><w:sz w:val=\"32\"/></w:rPr>")
 			+ Style("paragraph", "Heading2", "heading 2", "Normal", "<w:pPr><w:outlineLvl w:val=\"1\"/></w:pPr><w:rPr><w:b/><w:sz w:val=\"26\"/></w:rPr>")
 			+ Style("character\" w:default=\"1", "DefaultParagraphFont", "Default Paragraph Font", null, "")
-			+ Style("character", "Emphasis", "Emphasis", "DefaultParagraphFont", "<w:rPr><w:i/></w:rPr>") + "</w:styles>";
+			+ Style("character", "Emphasis", "Emphasis", "DefaultParagraphFont", "<w:rPr><w:i/></w:rPr>")
+			+ Style("table", "GridTable", "Grid Table", null, "<w:tblPr><w:tblBorders><w:top w:val=\"single\" w:sz=\"8\" w:color=\"FF0000\"/>"
+				+ "<w:insideH w:val=\"single\" w:sz=\"4\" w:color=\"auto\"/></w:tblBorders></w:tblPr><w:tcPr><w:shd w:val=\"clear\" w:fill=\"DDEEFF\"/></w:tcPr>") + "</w:styles>";
 
 		static string Style(string type, string id, string name, string basedOn, string properties)
 		{
@@ -33,14 +36,14 @@ namespace TELTATRO.Tests
 				+ (basedOn == null ? "" : "<w:basedOn w:val=\"" + basedOn + "\"/>") + properties + "</w:style>";
 		}
 
-		/// <summary>Writes the paragraphs (style id or null, text), then the table (rows of cells), and a header.</summary>
-		public static void Write(string path, IEnumerable<(string Style, string Text)> paragraphs, string[][] table = null, string header = null)
+		/// <summary>Writes the paragraphs (style id or null, text), then the table (rows of cells, in a table style), and a header.</summary>
+		public static void Write(string path, IEnumerable<(string Style, string Text)> paragraphs, string[][] table = null, string header = null, string tableStyle = null)
 		{
 			StringBuilder body = new StringBuilder();
 			foreach ((string style, string text) in paragraphs)
 				body.Append(Paragraph(style, text));
 			if (table != null)
-				body.Append("<w:tbl><w:tblPr><w:tblW w:w=\"0\" w:type=\"auto\"/></w:tblPr>"
+				body.Append("<w:tbl><w:tblPr>" + (tableStyle == null ? "" : "<w:tblStyle w:val=\"" + tableStyle + "\"/>") + "<w:tblW w:w=\"0\" w:type=\"auto\"/></w:tblPr>"
 					+ string.Concat(table.Select(row => "<w:tr>" + string.Concat(row.Select(cell => "<w:tc>" + Paragraph(null, cell) + "</w:tc>")) + "</w:tr>")) + "</w:tbl>");
 			body.Append("<w:sectPr>" + (header == null ? "" : "<w:headerReference w:type=\"default\" r:id=\"rIdH\"/>") + "<w:pgSz w:w=\"12240\" w:h=\"15840\"/></w:sectPr>");
 
@@ -68,8 +71,9 @@ namespace TELTATRO.Tests
 
 		static string Paragraph(string style, string text)
 		{
-			string runs = Regex.Replace(SecurityElement.Escape(text), @"\{image\}|\{(\w+):([^}]*)\}|[^{]+", m => m.Value == "{image}" ? Image
-				: m.Groups[1].Success ? Run("<w:rPr><w:rStyle w:val=\"" + m.Groups[1].Value + "\"/></w:rPr>", m.Groups[2].Value) : Run("", m.Value));
+			string runs = Regex.Replace(SecurityElement.Escape(text), @"\{image\}|\{page\}|\{(\w+):([^}]*)\}|[^{]+", m => m.Value == "{image}" ? Image
+				: m.Value == "{page}" ? "<w:r><w:br w:type=\"page\"/></w:r>" : m.Groups[1].Success ? Run(m.Groups[1].Value == "b" ? "<w:rPr><w:b/></w:rPr>"
+				: "<w:rPr><w:rStyle w:val=\"" + m.Groups[1].Value + "\"/></w:rPr>", m.Groups[2].Value) : Run("", m.Value));
 			return "<w:p>" + (style == null ? "" : "<w:pPr><w:pStyle w:val=\"" + style + "\"/></w:pPr>") + runs + "</w:p>";
 		}
 

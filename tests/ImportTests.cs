@@ -276,5 +276,64 @@ namespace TELTATRO.Tests
 					File.Delete(temp.ToFileSystemPath());
 			}
 		}
+
+		/// <summary>The WPF pages' choices, set on the import document as their bindings and the view model set them, reach the topics.</summary>
+		[Fact]
+		public void HeadlessImportAppliesTheWpfPagesChoices()
+		{
+			string dir = NewDir();
+			try
+			{
+				string guide = Path.Combine(dir, "Guide.docx"), sheet = Path.Combine(dir, "Tables.css");
+				DocxBuilder.Write(guide, new[] { ("Heading1", "Chapter"), ("Normal", "Some {b:bold} text."), ("Normal", "{page}"), ("Normal", "Second page.") },
+					new[] { new[] { "Name", "Value" } }, tableStyle: "GridTable");
+				File.WriteAllText(sheet, "table { border: none; }");
+				var runs = new[] { ("Keep", InlineFormattingOption.PreserveOriginalFormattingWithoutStyles, PageBreakOption.ApplyPageBreakStyleToFirstPageOfEachTopic),
+					("Css", InlineFormattingOption.PreserveOriginalFormattingWithStyles, PageBreakOption.ApplyPageBreakStyleToCombinedTopics),
+					("Remove", InlineFormattingOption.ReplaceOriginalFormattingWithStyles, PageBreakOption.DoNotApplyPageBreakStyles) };
+				foreach ((string name, InlineFormattingOption inline, PageBreakOption breaks) in runs)
+				{
+					CatapultImportWordFile doc = new CatapultImportWordFile((CatapultProject)null) { Files = new UrlList(new[] { guide }), NewTopicStyles = new ValueStringList("Heading 1", '|'),
+						InlineFormatting = inline, PageBreaks = breaks, TableStyles = TableStyleOption.ApplyOriginalTableStyleAndCssSheet, TableStyleSheet = new Url(sheet) };
+					doc.ParagraphStylesMap["Heading 1"] = new KeyValuePair<string, string>("h1.Heading1", StyleMappingType.Word.ToString());
+					PropertyBag bag = new PropertyBag(DialogPropertyPath.Delimiter);
+					bag["attribute_ProjectName"] = name;
+					bag["attribute_ProjectFolder"] = dir;
+					WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(bag, new ExecContext(), doc);
+					Assert.True(wrapper.ScanSourceFiles());
+					Assert.True(Task.Run(() => wrapper.ImportAsync(null)).Result);
+				}
+				Func<string, string, string> read = (run, file) => Read(Path.Combine(dir, run, "Content"), file);
+				Func<string, string> generated = run => File.ReadAllText(Directory.GetFiles(Path.Combine(dir, run, "Content", "Resources", "Stylesheets")).Single());
+				string saved = Path.Combine(dir, "Keep", "Project", "Imports", "Guide.flimp");
+				string keep = read("Keep", "Chapter.htm"), second = read("Keep", "Second_page.htm"), css = read("Css", "Chapter.htm"), remove = read("Remove", "Chapter.htm");
+				// Page breaks: a new topic at the break; kept in the topic as a page-breaking element; ignored. Saved, and read back.
+				Assert.DoesNotContain("Second page.", keep);
+				Assert.Contains("<body>\n<p class=\"Normal\">Second page.</p>", second);
+				Assert.Contains("text.</p>\n<div style=\"page-break-before: always;\"></div>\n<p class=\"Normal\">Second page.</p>", css);
+				Assert.Contains("text.</p>\n<p>Second page.</p>", remove);
+				Assert.Equal(PageBreakOption.UsePageBreaks, Load(saved).PageBreaks);
+				// The Word table style as a rule and class; the chosen table stylesheet copied and linked from the topics with a table.
+				Assert.Contains("<table class=\"GridTable\">", second);
+				Assert.Contains("table.GridTable\r\n{\r\n\tborder-collapse: collapse;\r\n\tborder-top: 1pt solid #FF0000;\r\n}", generated("Keep"));
+				Assert.Contains("table.GridTable td, table.GridTable th\r\n{\r\n\tbackground-color: #DDEEFF;", generated("Keep"));
+				Assert.Contains("<link href=\"Resources/TableStyles/Tables.css\" rel=\"stylesheet\"", second);
+				Assert.DoesNotContain("TableStyles", keep);
+				Assert.Equal("table { border: none; }", read("Keep", "Resources/TableStyles/Tables.css"));
+				// Inline formatting: kept as style attributes, converted to classes, removed (the WinForms wizard's settings, nothing new saved).
+				Assert.Contains("<p class=\"Normal\">Some <span style=\"font-weight: bold;\">bold</span> text.</p>", keep);
+				Assert.Contains("<p class=\"Normal\">Some <span class=\"span_1\">bold</span> text.</p>", css);
+				Assert.Contains("span.span_1\r\n{\r\n\tfont-weight: bold;\r\n}", generated("Css"));
+				Assert.Contains("<p>Some <b>bold</b> text.</p>", remove);
+				Assert.Null(XDocument.Load(saved).Root.Attribute("InlineFormatting"));
+				// A Word-type target keeps the Word style's CSS under its own class.
+				Assert.Contains("<h1 class=\"Heading1\">Chapter</h1>", remove);
+				Assert.Contains("h1.Heading1\r\n{\r\n\tfont-size: 16pt;\r\n\tfont-weight: bold;", generated("Remove"));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
