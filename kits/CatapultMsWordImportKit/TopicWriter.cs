@@ -55,7 +55,8 @@ namespace TELTATRO.CatapultMsWordImportKit
 		}
 
 		/// <summary>
-		/// A mapped style gives the target's element and class ("(MS Word Style)" keeps the Word style as class);
+		/// A mapped style gives the target's element and class ("(MS Word Style)" keeps the Word style as class, a target of
+		/// type Word keeps the Word style's CSS under its own class);
 		/// an unmapped one gives the default element, with the Word style as class when source styles are preserved.
 		/// </summary>
 		private Tuple<string, string> Map(ImportStyleMap map, WordMLDocument doc, WordStyle style, string name, string defaultTag)
@@ -68,9 +69,9 @@ namespace TELTATRO.CatapultMsWordImportKit
 				int dot = target.Key.IndexOf('.');
 				tag = (dot < 0 ? target.Key : target.Key.Substring(0, dot)).Trim();
 				cls = dot < 0 ? null : target.Key.Substring(dot + 1);
-				if (cls == WordStyleMarker)
+				if (cls == WordStyleMarker || (cls != null && target.Value == "Word"))
 				{
-					cls = WordClass(doc, style, tag.Length == 0 ? "span" : tag, name);
+					cls = WordClass(doc, style, tag.Length == 0 ? "span" : tag, cls == WordStyleMarker ? name : cls);
 					tag = tag.Length == 0 ? "span" : tag;
 				}
 			}
@@ -125,13 +126,20 @@ namespace TELTATRO.CatapultMsWordImportKit
 			el.SetAttributeValue("style", keep && !mSettings.ConvertInlineFormatting ? WordCss.Body(direct) : null);
 		}
 
-		/// <summary>Paragraphs (grouped into lists) and tables; empty paragraphs are left out.</summary>
+		/// <summary>Paragraphs (grouped into lists) and tables; empty paragraphs are left out. ConvertPageBreaks keeps each page break as a div.</summary>
 		public List<XElement> RenderBlocks(WordMLDocument doc, IEnumerable<XElement> blocks)
 		{
 			List<XElement> result = new List<XElement>();
 			List<XElement> lists = new List<XElement>();
+			bool breakNext = false;
 			foreach (XElement b in blocks)
 			{
+				if (mSettings.PageBreaks == PageBreakOption.ConvertPageBreaks && (breakNext || WordMLDocument.PageBreak(b) < 0))
+				{
+					lists.Clear();
+					result.Add(new XElement(X + "div", new XAttribute("style", "page-break-before: always;")));
+				}
+				breakNext = WordMLDocument.PageBreak(b) > 0;
 				if (b.Name == W + "tbl")
 				{
 					lists.Clear();
@@ -316,10 +324,22 @@ namespace TELTATRO.CatapultMsWordImportKit
 				size.Length == 0 ? null : new XAttribute("style", size));
 		}
 
-		/// <summary>A table: header rows (UseHeaderRows, or rows Word repeats), merged cells, widths unless auto-fit.</summary>
+		/// <summary>A table: header rows (UseHeaderRows, or rows Word repeats), merged cells, widths unless auto-fit, its Word table style as class.</summary>
 		private XElement RenderTable(WordMLDocument doc, XElement tbl)
 		{
 			XElement table = new XElement(X + "table");
+			WordStyle tableStyle = doc.Style(WordMLDocument.Val(tbl.Element(W + "tblPr")?.Element(W + "tblStyle")));
+			if (tableStyle != null && (mSettings.TableStyles == TableStyleOption.ApplyOriginalTableStyle || mSettings.TableStyles == TableStyleOption.ApplyOriginalTableStyleAndCssSheet))
+			{
+				string cls = CssHelpers.MakeValidCssClassName(tableStyle.DisplayName);
+				Tuple<SortedDictionary<string, string>, SortedDictionary<string, string>> css = doc.TableDeclarations(tableStyle);
+				Rules["table." + cls] = css.Item1;
+				if (css.Item2.Count > 0)
+				{
+					Rules["table." + cls + " td, table." + cls + " th"] = css.Item2;
+				}
+				table.SetAttributeValue("class", cls);
+			}
 			if (mSettings.AutoFitTables)
 			{
 				table.SetAttributeValue("style", "width: auto;");
