@@ -310,7 +310,7 @@ namespace TELTATRO.Tests
 					bag["attribute_ProjectFolder"] = dir;
 					WordImporterControllerWrapper wrapper = new WordImporterControllerWrapper(bag, new ExecContext(), doc);
 					Assert.True(wrapper.ScanSourceFiles());
-					Assert.True(Task.Run(() => wrapper.ImportAsync(null)).Result);
+					Assert.True(Run(() => wrapper.ImportAsync(null)));
 				}
 				Func<string, string, string> read = (run, file) => Read(Path.Combine(dir, run, "Content"), file);
 				Func<string, string> generated = run => File.ReadAllText(Directory.GetFiles(Path.Combine(dir, run, "Content", "Resources", "Stylesheets")).Single());
@@ -318,9 +318,9 @@ namespace TELTATRO.Tests
 				string keep = read("Keep", "Chapter.htm"), second = read("Keep", "Second_page.htm"), css = read("Css", "Chapter.htm"), remove = read("Remove", "Chapter.htm");
 				// Page breaks: a new topic at the break; kept in the topic as a page-breaking element; ignored. Saved, and read back.
 				Assert.DoesNotContain("Second page.", keep);
-				Assert.Contains("<body>\n<p class=\"Normal\">Second page.</p>", second);
-				Assert.Contains("text.</p>\n<div style=\"page-break-before: always;\"></div>\n<p class=\"Normal\">Second page.</p>", css);
-				Assert.Contains("text.</p>\n<p>Second page.</p>", remove);
+				Assert.Contains("<body><p class=\"Normal\">Second page.</p>", second);
+				Assert.Contains("text.</p><div style=\"page-break-before: always;\"></div><p class=\"Normal\">Second page.</p>", css);
+				Assert.Contains("text.</p><p>Second page.</p>", remove);
 				Assert.Equal(PageBreakOption.UsePageBreaks, Load(saved).PageBreaks);
 				// The Word table style as a rule and class; the chosen table stylesheet copied and linked from the topics with a table.
 				Assert.Contains("<table class=\"GridTable\">", second);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -254,7 +253,7 @@ namespace TELTATRO.CatapultMsWordImportKit
 			if (writer.Rules.Count > 0)
 			{
 				string css = Reserve(Path.Combine(resources, "Stylesheets", name + "." + CatapultCssFile.Extension));
-				StringBuilder sb = new StringBuilder();
+				CssStylesheet sheet = new CssStylesheet();
 				foreach (KeyValuePair<string, SortedDictionary<string, string>> rule in writer.Rules)
 				{
 					CssRulesetItem item = new CssRulesetItem(rule.Key);
@@ -262,10 +261,9 @@ namespace TELTATRO.CatapultMsWordImportKit
 					{
 						item[kv.Key] = kv.Value;
 					}
-					sb.Append(item.ToString()).Append("\r\n");
+					sheet.Add(item);
 				}
-				Directory.CreateDirectory(Path.GetDirectoryName(css));
-				File.WriteAllText(css, sb.ToString(), Encoding.UTF8);
+				sheet.Save(new Url(css));
 				AddOutput(css);
 				sheets.Add(css);
 			}
@@ -569,21 +567,9 @@ namespace TELTATRO.CatapultMsWordImportKit
 			return NewProjectImport && mProjectBase != null && mProjectBase != mBase && File.Exists(Path.Combine(mProjectBase, relative));
 		}
 
-		/// <summary>Writes the XML, a line for each child of a container of blocks (no whitespace is added inside text).</summary>
+		/// <summary>Writes the XML as it is (no whitespace is added).</summary>
 		private void Save(XElement root, string file)
 		{
-			string[] containers = { "html", "head", "body", "table", "colgroup", "thead", "tbody", "tr", "ul", "ol", "li", "td", "th", "CatapultToc", "TocEntry", "CatapultPageLayout", "Page", "Frame" };
-			foreach (XElement e in root.DescendantsAndSelf().Where(e => containers.Contains(e.Name.LocalName) || e.Parent?.Name == "Frame").ToList())
-			{
-				foreach (XElement child in e.Elements().ToList())
-				{
-					child.AddBeforeSelf("\n");
-				}
-				if (e.HasElements)
-				{
-					e.Add("\n");
-				}
-			}
 			// Empty XHTML elements that are not void get an end tag, as HTML readers expect ("<a name=x></a>").
 			string[] voids = { "br", "img", "link", "meta", "col" };
 			foreach (XElement e in root.DescendantsAndSelf().Where(e => e.Name.Namespace == X && e.IsEmpty && !voids.Contains(e.Name.LocalName)).ToList())

@@ -36,11 +36,5 @@ namespace TELTATRO.CssKit
 				}
 			}
 		}
-
-		/// <summary>The rule with exactly this selector, or null.</summary>
-		public CssRulesetItem GetRule(string selector)
-		{
-			return Rules.FirstOrDefault(r => r.SelectorString == selector);
-		}
 	}
 }

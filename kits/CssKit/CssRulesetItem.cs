@@ -16,7 +16,6 @@ namespace TELTATRO.CssKit
 		/// <summary>First class of the selector's subject, or "".</summary>
 		public string CssClass { get; private set; } = "";
 		public IEnumerable<KeyValuePair<string, string>> Properties => mProperties;
-		public int Count => mProperties.Count;
 
 		public CssRulesetItem()
 		{
@@ -89,13 +88,6 @@ namespace TELTATRO.CssKit
 		public string ToBodyString()
 		{
 			return string.Join(" ", mProperties.Select(p => p.Key + ": " + p.Value.Replace('"', '\'') + ";"));
-		}
-
-		public CssRulesetItem Clone()
-		{
-			CssRulesetItem item = new CssRulesetItem(SelectorString);
-			item.mProperties.AddRange(mProperties);
-			return item;
 		}
 
 		public override string ToString()
