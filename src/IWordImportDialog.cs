@@ -1,5 +1,4 @@
 using TELTATRO.AppKit;
-using TELTATRO.CatapultMsWordImportKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CommonInterfacesKit;
 using TELTATRO.CoreKit;

@@ -17,40 +17,39 @@ namespace TELTATRO.MsWordStub
 	/// </summary>
 	internal class DocxToWordML
 	{
-		static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
-		static readonly XNamespace R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-		static readonly XNamespace A = "http://schemas.openxmlformats.org/drawingml/2006/main";
-		static readonly XNamespace WP = "http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing";
-		static readonly XNamespace M = "http://schemas.openxmlformats.org/officeDocument/2006/math";
-		static readonly XNamespace MC = "http://schemas.openxmlformats.org/markup-compatibility/2006";
-		static readonly XNamespace PR = "http://schemas.openxmlformats.org/package/2006/relationships";
-		static readonly XNamespace DC = "http://purl.org/dc/elements/1.1/";
-		static readonly XNamespace W3 = "http://schemas.microsoft.com/office/word/2003/wordml";
-		static readonly XNamespace WX = "http://schemas.microsoft.com/office/word/2003/auxHint";
-		static readonly XNamespace V = "urn:schemas-microsoft-com:vml";
-		static readonly XNamespace O = "urn:schemas-microsoft-com:office:office";
-		static readonly XNamespace W10 = "urn:schemas-microsoft-com:office:word";
-		static readonly XNamespace AML = "http://schemas.microsoft.com/aml/2001/core";
+		private static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+		private static readonly XNamespace R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+		private static readonly XNamespace A = "http://schemas.openxmlformats.org/drawingml/2006/main";
+		private static readonly XNamespace WP = "http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing";
+		private static readonly XNamespace M = "http://schemas.openxmlformats.org/officeDocument/2006/math";
+		private static readonly XNamespace MC = "http://schemas.openxmlformats.org/markup-compatibility/2006";
+		private static readonly XNamespace PR = "http://schemas.openxmlformats.org/package/2006/relationships";
+		private static readonly XNamespace W3 = "http://schemas.microsoft.com/office/word/2003/wordml";
+		private static readonly XNamespace WX = "http://schemas.microsoft.com/office/word/2003/auxHint";
+		private static readonly XNamespace V = "urn:schemas-microsoft-com:vml";
+		private static readonly XNamespace O = "urn:schemas-microsoft-com:office:office";
+		private static readonly XNamespace W10 = "urn:schemas-microsoft-com:office:word";
+		private static readonly XNamespace AML = "http://schemas.microsoft.com/aml/2001/core";
 
 		// OOXML elements that Word 2003 has no place for, and wrappers whose content Word 2003 keeps inline.
-		static readonly HashSet<string> Dropped = new HashSet<string> { "proofErr", "lastRenderedPageBreak", "del", "moveFrom",
+		private static readonly HashSet<string> Dropped = new HashSet<string> { "proofErr", "lastRenderedPageBreak", "del", "moveFrom",
 			"footnoteReference", "endnoteReference", "commentReference", "commentRangeStart", "commentRangeEnd", "permStart", "permEnd",
 			"rPrChange", "pPrChange", "sectPrChange", "tblPrChange", "trPrChange", "tcPrChange", "uiPriority", "unhideWhenUsed",
 			"qFormat", "sdtPr", "sdtEndPr", "smartTagPr", "customXmlPr", "headerReference", "footerReference" };
-		static readonly HashSet<string> Unwrapped = new HashSet<string> { "sdt", "sdtContent", "smartTag", "customXml", "ins", "moveTo", "dir", "bdo" };
-		static readonly HashSet<string> Toggles = new HashSet<string> { "b", "i", "bCs", "iCs", "caps", "smallCaps", "strike", "dstrike",
+		private static readonly HashSet<string> Unwrapped = new HashSet<string> { "sdt", "sdtContent", "smartTag", "customXml", "ins", "moveTo", "dir", "bdo" };
+		private static readonly HashSet<string> Toggles = new HashSet<string> { "b", "i", "bCs", "iCs", "caps", "smallCaps", "strike", "dstrike",
 			"vanish", "shadow", "outline", "emboss", "imprint", "noProof", "webHidden", "keepNext", "keepLines", "pageBreakBefore",
 			"widowControl", "suppressAutoHyphens", "tblHeader", "cantSplit", "titlePg", "contextualSpacing" };
-		static readonly Dictionary<string, string> Renamed = new Dictionary<string, string> { { "bCs", "b-cs" }, { "iCs", "i-cs" },
+		private static readonly Dictionary<string, string> Renamed = new Dictionary<string, string> { { "bCs", "b-cs" }, { "iCs", "i-cs" },
 			{ "szCs", "sz-cs" }, { "numPr", "listPr" }, { "numId", "ilfo" } };
-		static readonly Dictionary<string, string> NumberFormats = new Dictionary<string, string> { { "decimal", "0" }, { "upperRoman", "1" },
+		private static readonly Dictionary<string, string> NumberFormats = new Dictionary<string, string> { { "decimal", "0" }, { "upperRoman", "1" },
 			{ "lowerRoman", "2" }, { "upperLetter", "3" }, { "lowerLetter", "4" }, { "ordinal", "5" }, { "bullet", "23" }, { "none", "255" } };
-		static readonly Dictionary<string, string> HeaderTypes = new Dictionary<string, string> { { "default", "odd" }, { "even", "even" }, { "first", "first" } };
+		private static readonly Dictionary<string, string> HeaderTypes = new Dictionary<string, string> { { "default", "odd" }, { "even", "even" }, { "first", "first" } };
 
-		readonly ZipArchive mZip;
-		readonly Dictionary<string, string> mImageNames = new Dictionary<string, string>();	// media part → wordml:// name
-		readonly Dictionary<string, XElement> mHeaders = new Dictionary<string, XElement>();	// the headers and footers in force, carried to later sections
-		int mShapes;
+		private readonly ZipArchive mZip;
+		private readonly Dictionary<string, string> mImageNames = new Dictionary<string, string>();	// media part → wordml:// name
+		private readonly Dictionary<string, XElement> mHeaders = new Dictionary<string, XElement>();	// the headers and footers in force, carried to later sections
+		private int mShapes;
 
 		public DocxToWordML(ZipArchive zip)
 		{
@@ -61,32 +60,35 @@ namespace TELTATRO.MsWordStub
 		{
 			XDocument document = Load("word/document.xml");
 			if (document == null)
+			{
 				throw new InvalidDataException("Not a Word document: the package has no word/document.xml.");
+			}
 			Dictionary<string, string> rels = ReadRels("word/document.xml");
-			string title = Load("docProps/core.xml")?.Root.Element(DC + "title")?.Value;
 			XElement root = new XElement(W3 + "wordDocument",
 				new XAttribute(XNamespace.Xmlns + "w", W3), new XAttribute(XNamespace.Xmlns + "v", V), new XAttribute(XNamespace.Xmlns + "w10", W10),
 				new XAttribute(XNamespace.Xmlns + "aml", AML), new XAttribute(XNamespace.Xmlns + "wx", WX), new XAttribute(XNamespace.Xmlns + "o", O),
-				new XAttribute(W3 + "macrosPresent", "no"), new XAttribute(W3 + "embeddedObjPresent", "no"), new XAttribute(W3 + "ocxPresent", "no"),
 				new XAttribute(XNamespace.Xml + "space", "preserve"),
-				string.IsNullOrEmpty(title) ? null : new XElement(O + "DocumentProperties", new XElement(O + "Title", title)),
 				ConvertLists(),
 				ConvertStyles(),
 				ConvertBody(document.Root.Element(W + "body"), rels));
 			return new XDocument(new XDeclaration("1.0", "UTF-8", "yes"), new XProcessingInstruction("mso-application", "progid=\"Word.Document\""), root);
 		}
 
-		XDocument Load(string path)
+		private XDocument Load(string path)
 		{
 			ZipArchiveEntry entry = mZip.GetEntry(path);
 			if (entry == null)
+			{
 				return null;
+			}
 			using (Stream stream = entry.Open())
+			{
 				return XDocument.Load(stream, LoadOptions.PreserveWhitespace);
+			}
 		}
 
 		/// <summary>The part's relationships: id → part path in the package, or the url of an external target.</summary>
-		Dictionary<string, string> ReadRels(string partPath)
+		private Dictionary<string, string> ReadRels(string partPath)
 		{
 			int slash = partPath.LastIndexOf('/');
 			string folder = partPath.Substring(0, slash + 1);
@@ -99,9 +101,13 @@ namespace TELTATRO.MsWordStub
 				foreach (string step in ((target.StartsWith("/") ? "" : folder) + target).Split('/'))
 				{
 					if (step == ".." && path.Count > 0)
+					{
 						path.RemoveAt(path.Count - 1);
+					}
 					else if (step != "" && step != "." && step != "..")
+					{
 						path.Add(step);
+					}
 				}
 				rels[(string)rel.Attribute("Id")] = (string)rel.Attribute("TargetMode") == "External" ? target : string.Join("/", path);
 			}
@@ -109,11 +115,13 @@ namespace TELTATRO.MsWordStub
 		}
 
 		/// <summary>The numbering definitions: w:abstractNum becomes w:listDef (with w:nfc numbers), w:num becomes w:list (w:ilfo).</summary>
-		XElement ConvertLists()
+		private XElement ConvertLists()
 		{
 			XDocument numbering = Load("word/numbering.xml");
 			if (numbering == null)
+			{
 				return null;
+			}
 			Dictionary<string, string> rels = ReadRels("word/numbering.xml");
 			return new XElement(W3 + "lists",
 				numbering.Root.Elements(W + "abstractNum").Select(definition => new XElement(W3 + "listDef",
@@ -130,12 +138,14 @@ namespace TELTATRO.MsWordStub
 					new XElement(W3 + "ilst", new XAttribute(W3 + "val", (string)list.Element(W + "abstractNumId")?.Attribute(W + "val") ?? "0")))));
 		}
 
-		XElement ConvertStyles()
+		private XElement ConvertStyles()
 		{
 			XElement result = new XElement(W3 + "styles", new XElement(W3 + "versionOfBuiltInStylenames", new XAttribute(W3 + "val", "4")));
 			XDocument styles = Load("word/styles.xml");
 			if (styles == null)
+			{
 				return result;
+			}
 			Dictionary<string, string> rels = ReadRels("word/styles.xml");
 			XElement defaults = styles.Root.Element(W + "docDefaults");
 			foreach (XElement style in styles.Root.Elements(W + "style"))
@@ -154,19 +164,29 @@ namespace TELTATRO.MsWordStub
 				{
 					XElement fallback = defaults?.Element(W + (kind + "Default"))?.Element(W + kind);
 					if (fallback == null)
+					{
 						continue;
+					}
 					XElement own = converted.Element(W3 + kind);
 					if (own == null)
 					{
 						own = new XElement(W3 + kind);
 						if (kind == "pPr" && converted.Element(W3 + "rPr") != null)
+						{
 							converted.Element(W3 + "rPr").AddBeforeSelf(own);
+						}
 						else
+						{
 							converted.Add(own);
+						}
 					}
 					foreach (XElement property in ((XElement)Map(fallback, rels)).Elements())
+					{
 						if (own.Element(property.Name) == null)
+						{
 							own.Add(property);
+						}
+					}
 				}
 				result.Add(converted);
 			}
@@ -174,15 +194,17 @@ namespace TELTATRO.MsWordStub
 		}
 
 		/// <summary>The name Word shows: built-in names are stored in lower case ("heading 1" is shown as "Heading 1").</summary>
-		static string UiName(string name)
+		private static string UiName(string name)
 		{
 			if (name.Length == 0 || !char.IsLower(name[0]))
+			{
 				return name;
+			}
 			return string.Join(" ", name.Split(' ').Select(word => word == "toc" ? "TOC" : word.Length == 0 ? word : char.ToUpper(word[0]) + word.Substring(1)));
 		}
 
 		/// <summary>The body, one wx:sect per section; a section ends with the paragraph that holds its w:sectPr, the last one with the body's.</summary>
-		XElement ConvertBody(XElement body, Dictionary<string, string> rels)
+		private XElement ConvertBody(XElement body, Dictionary<string, string> rels)
 		{
 			XElement result = new XElement(W3 + "body");
 			XElement section = new XElement(WX + "sect");
@@ -196,36 +218,50 @@ namespace TELTATRO.MsWordStub
 				}
 			}
 			if (section.HasElements)
+			{
 				result.Add(section);
+			}
 			return result;
 		}
 
-		IEnumerable<object> Children(XElement element, Dictionary<string, string> rels)
+		private IEnumerable<object> Children(XElement element, Dictionary<string, string> rels)
 		{
 			return element.Nodes().Select(node => Map(node, rels)).ToList();
 		}
 
 		/// <summary>The Word 2003 form of an OOXML node: an element, a list of nodes, or null for none.</summary>
-		object Map(XNode node, Dictionary<string, string> rels)
+		private object Map(XNode node, Dictionary<string, string> rels)
 		{
 			if (node is XText text)	// only text content: the layout whitespace between elements is left out
+			{
 				return text.Parent.Name == W + "t" || text.Parent.Name == W + "instrText" ? new XText(text.Value) : null;
+			}
 			if (!(node is XElement e))
+			{
 				return null;
+			}
 			string local = e.Name.LocalName;
 			if (e.Name.Namespace == M)
+			{
 				return local == "oMath" || local == "oMathPara" ? MathRuns(e, rels) : null;
+			}
 			if (e.Name.Namespace == MC)
 			{
 				XElement choice = e.Elements(MC + "Choice").FirstOrDefault(c => c.Descendants(A + "blip").Any()) ?? e.Element(MC + "Fallback");
 				return choice == null ? null : Children(choice, rels);
 			}
 			if (e.Name.Namespace == V || e.Name.Namespace == O || e.Name.Namespace == W10)
+			{
 				return MapVml(e, rels);
+			}
 			if (e.Name.Namespace != W || Dropped.Contains(local))
+			{
 				return null;
+			}
 			if (Unwrapped.Contains(local))
+			{
 				return Children(e, rels);
+			}
 			switch (local)
 			{
 				case "drawing":
@@ -243,27 +279,37 @@ namespace TELTATRO.MsWordStub
 				case "object":
 					List<XElement> binData = new List<XElement>();
 					foreach (XElement imageData in e.Descendants(V + "imagedata"))
+					{
 						ImageName((string)imageData.Attribute(R + "id"), rels, binData);
+					}
 					return new XElement(W3 + "pict", binData, Children(e, rels));
 			}
 			return new XElement(W3 + (Renamed.TryGetValue(local, out string renamed) ? renamed : local),
 				e.Attributes().Select(a => MapAttribute(a, local)), Children(e, rels));
 		}
 
-		static XAttribute MapAttribute(XAttribute attribute, string element)
+		private static XAttribute MapAttribute(XAttribute attribute, string element)
 		{
 			string local = attribute.Name.LocalName;
 			if (attribute.Name.Namespace != W || local.StartsWith("rsid") || local.IndexOf("theme", StringComparison.OrdinalIgnoreCase) >= 0)
+			{
 				return null;
+			}
 			string value = attribute.Value;
 			if (local == "val")
 			{
 				if (value == "true" || value == "1" && Toggles.Contains(element))
+				{
 					value = "on";
+				}
 				else if (value == "false" || value == "0" && Toggles.Contains(element))
+				{
 					value = "off";
+				}
 				else if ((element == "jc" || element == "tab") && (value == "start" || value == "end"))
+				{
 					value = value == "start" ? "left" : "right";
+				}
 			}
 			string name = local == "eastAsia" ? "fareast" : local == "start" ? "left" : local == "end" ? "right"
 				: local == "styleId" || local == "fldCharType" ? local : Regex.Replace(local, "[A-Z]", m => "-" + char.ToLowerInvariant(m.Value[0]));
@@ -271,40 +317,46 @@ namespace TELTATRO.MsWordStub
 		}
 
 		/// <summary>Equations keep their text: one run per math run.</summary>
-		object MathRuns(XElement math, Dictionary<string, string> rels)
+		private object MathRuns(XElement math, Dictionary<string, string> rels)
 		{
 			return math.Descendants(M + "r").Select(r => new XElement(W3 + "r", Map(r.Element(W + "rPr"), rels),
 				new XElement(W3 + "t", string.Concat(r.Elements(M + "t").Select(t => t.Value))))).ToList();
 		}
 
-		object MapHyperlink(XElement link, Dictionary<string, string> rels)
+		private object MapHyperlink(XElement link, Dictionary<string, string> rels)
 		{
 			string target = null;
 			string id = (string)link.Attribute(R + "id");
 			if (id != null)
+			{
 				rels.TryGetValue(id, out target);
+			}
 			string anchor = (string)link.Attribute(W + "anchor");
 			return new XElement(W3 + "hlink", target == null ? null : new XAttribute(W3 + "dest", target),
 				anchor == null ? null : new XAttribute(W3 + "bookmark", anchor), Children(link, rels));
 		}
 
-		XElement MapVml(XElement e, Dictionary<string, string> rels)
+		private XElement MapVml(XElement e, Dictionary<string, string> rels)
 		{
 			XElement result = new XElement(e.Name, e.Attributes().Where(a => !a.IsNamespaceDeclaration && a.Name != O + "gfxdata"
 				&& (a.Name.Namespace == XNamespace.None || a.Name.Namespace == O || a.Name.Namespace == V)), Children(e, rels));
 			string id = (string)e.Attribute(R + "id");
 			if (e.Name == V + "imagedata" && id != null)
+			{
 				result.SetAttributeValue("src", ImageName(id, rels, new List<XElement>()));
+			}
 			return result;
 		}
 
 		/// <summary>A DrawingML picture as Word 2003 writes it: w:pict, v:shape and v:imagedata.</summary>
-		object MapDrawing(XElement drawing, Dictionary<string, string> rels)
+		private object MapDrawing(XElement drawing, Dictionary<string, string> rels)
 		{
 			List<XElement> binData = new List<XElement>();
 			string name = ImageName((string)drawing.Descendants(A + "blip").FirstOrDefault()?.Attribute(R + "embed"), rels, binData);
 			if (name == null)
+			{
 				return null;
+			}
 			XElement extent = drawing.Descendants(WP + "extent").FirstOrDefault();
 			XElement properties = drawing.Descendants(WP + "docPr").FirstOrDefault();
 			string style = extent == null ? null : string.Format(CultureInfo.InvariantCulture, "width:{0:0.##}pt;height:{1:0.##}pt",
@@ -316,10 +368,12 @@ namespace TELTATRO.MsWordStub
 		}
 
 		/// <summary>The wordml:// name of an image part. The first use of each image adds its w:binData, as Word writes it once.</summary>
-		string ImageName(string id, Dictionary<string, string> rels, List<XElement> binData)
+		private string ImageName(string id, Dictionary<string, string> rels, List<XElement> binData)
 		{
 			if (id == null || !rels.TryGetValue(id, out string path) || mZip.GetEntry(path) == null)
+			{
 				return null;
+			}
 			if (!mImageNames.TryGetValue(path, out string name))
 			{
 				name = "wordml://" + (mImageNames.Count + 1).ToString("00000000") + Path.GetExtension(path);
@@ -339,14 +393,16 @@ namespace TELTATRO.MsWordStub
 		/// Section properties with their headers and footers inlined (w:hdr, w:ftr, w:type odd/even/first). A section that
 		/// names no header or footer of a type goes on with the previous section's, which is written again.
 		/// </summary>
-		XElement MapSectPr(XElement sectPr, Dictionary<string, string> rels)
+		private XElement MapSectPr(XElement sectPr, Dictionary<string, string> rels)
 		{
 			foreach (XElement reference in sectPr.Elements().Where(x => x.Name == W + "headerReference" || x.Name == W + "footerReference"))
 			{
 				string kind = reference.Name.LocalName == "headerReference" ? "hdr" : "ftr";
 				string type = HeaderTypes.TryGetValue((string)reference.Attribute(W + "type") ?? "default", out string found) ? found : "odd";
 				if (rels.TryGetValue((string)reference.Attribute(R + "id") ?? "", out string path) && Load(path) is XDocument part)
+				{
 					mHeaders[(kind == "hdr" ? "0" : "1") + type] = new XElement(W3 + kind, new XAttribute(W3 + "type", type), Children(part.Root, ReadRels(path)));
+				}
 			}
 			return new XElement(W3 + "sectPr", mHeaders.OrderBy(h => h.Key).Select(h => new XElement(h.Value)), Children(sectPr, rels));
 		}

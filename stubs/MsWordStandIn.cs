@@ -25,7 +25,9 @@ namespace TELTATRO.MsWordStub
 			XDocument xml;
 			using (FileStream stream = File.OpenRead(source.ToFileSystemPath()))
 			using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Read))
+			{
 				xml = new DocxToWordML(zip).Convert();
+			}
 			xml.Save(target.ToFileSystemPath(), SaveOptions.DisableFormatting);
 		}
 

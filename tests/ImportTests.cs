@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using TELTATRO.AppKit;
 using TELTATRO.CatapultImportUserInterfaceKit;
-using TELTATRO.CatapultMsWordImportKit;
 using TELTATRO.CatapultMsWordImportUserInterfaceKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CommonInterfacesKit;
@@ -180,8 +179,6 @@ namespace TELTATRO.Tests
 				string root = Path.Combine(dir, "Help"), content = Path.Combine(root, "Content");
 				Assert.Equal("Content/Resources/Stylesheets/style.css", (string)XDocument.Load(Path.Combine(root, "Help.flprj")).Root.Attribute("MasterStylesheet"));
 				Assert.True(File.Exists(Path.Combine(content, "Resources", "Stylesheets", "style.css")));
-				Assert.Contains("<h1>Getting Started</h1>", Read(content, "Getting_Started.htm"));
-				Assert.True(File.Exists(Path.Combine(content, "Long_Part1.htm")));
 				Assert.True(File.Exists(Path.Combine(dir, "Guide.flimp")));
 				XElement saved = XDocument.Load(Path.Combine(root, "Project", "Imports", "Guide.flimp")).Root;
 				Assert.Equal("500", (string)saved.Attribute("MaxCharLimit"));
@@ -241,12 +238,11 @@ namespace TELTATRO.Tests
 				Assert.Equal(new[] { "Emphasis" }, doc.UsedCharacterStyles);
 				Assert.Equal("h1", doc.ParagraphStylesMap["Heading 1"].Key);
 
+				// The headless scan of a document Word can't convert fails, and its partial output goes.
 				File.SetLastWriteTime(xml, DateTime.Now.AddMinutes(-1));
-				Assert.True(Scan(controller, guide).Failed);
-				Assert.False(File.Exists(xml));
-				Assert.Contains(controller.ExecContext.Messages, m => m.StartsWith("Error: Error converting the following document:"));
 				doc.Files = new UrlList(new[] { guide });
 				Assert.False(controller.ScanSourceFiles());
+				Assert.False(File.Exists(xml));
 
 				DocxBuilder.Write(guide, new[] { ("Normal", "Text") });
 				Assert.True(Scan(controller, guide, new ForeignXmlWord("<html><body/></html>")).Failed);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using TELTATRO.AppKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CatapultMsWordImportUserInterfaceKit;
 using Xunit;

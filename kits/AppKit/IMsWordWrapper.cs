@@ -29,14 +29,22 @@ namespace TELTATRO.AppKit
 		public static IMsWordWrapper TryLoadMsWordWrapper(bool dontUseWord)
 		{
 			if (dontUseWord)
+			{
 				return null;
+			}
 			string folder = AppDomain.CurrentDomain.BaseDirectory;
-			foreach (string file in Directory.GetFiles(folder, "*.dll").Concat(Directory.GetFiles(folder, "*.exe"))) {
-				try {
+			foreach (string file in Directory.GetFiles(folder, "*.dll").Concat(Directory.GetFiles(folder, "*.exe")))
+			{
+				try
+				{
 					Type type = Assembly.LoadFrom(file).GetTypes().FirstOrDefault(t => typeof(IMsWordWrapper).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract);
 					if (type != null)
+					{
 						return (IMsWordWrapper)Activator.CreateInstance(type);
-				} catch (Exception) {
+					}
+				}
+				catch (Exception)
+				{
 					// Not a loadable assembly: look at the next one.
 				}
 			}

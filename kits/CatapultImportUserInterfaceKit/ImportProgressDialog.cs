@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CommonInterfacesKit;
-using TELTATRO.CoreKit;
 
 namespace TELTATRO.CatapultImportUserInterfaceKit
 {

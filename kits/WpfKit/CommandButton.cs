@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TELTATRO.AppKit;
