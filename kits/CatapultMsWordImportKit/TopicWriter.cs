@@ -134,12 +134,13 @@ namespace TELTATRO.CatapultMsWordImportKit
 			bool breakNext = false;
 			foreach (XElement b in blocks)
 			{
-				if (mSettings.PageBreaks == PageBreakOption.ConvertPageBreaks && (breakNext || WordMLDocument.PageBreak(b) < 0))
+				int pageBreak = mSettings.PageBreaks == PageBreakOption.ConvertPageBreaks ? WordMLDocument.PageBreak(b) : 0;
+				if (breakNext || pageBreak < 0)
 				{
 					lists.Clear();
 					result.Add(new XElement(X + "div", new XAttribute("style", "page-break-before: always;")));
 				}
-				breakNext = WordMLDocument.PageBreak(b) > 0;
+				breakNext = pageBreak > 0;
 				if (b.Name == W + "tbl")
 				{
 					lists.Clear();
