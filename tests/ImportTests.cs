@@ -134,49 +134,66 @@ namespace TELTATRO.Tests
 			Application.DoEvents();
 		}
 
-		[Fact]
-		public void WizardFinishCreatesProjectWithTopicsAndImportFile()
+		/// <summary>Shows the wizard, goes through its pages, clicks Finish and answers the results dialog; the results must show and the host see OK.</summary>
+		static void Finish(ImportWizardDialog wizard, Action pages)
 		{
-			string dir = NewDir();
-			Timer timer = new Timer { Interval = 100 };
 			bool resultsShown = false;
-			timer.Tick += delegate
+			using (Timer timer = new Timer { Interval = 100 })
 			{
-				foreach (ResultDialog result in Application.OpenForms.OfType<ResultDialog>().ToList())
-					(resultsShown, result.DialogResult) = (true, DialogResult.OK);
-			};
-			try
-			{
-				string[] files = Docs(dir);
-				ImportWizardDialogBase.HostProject = null;
-				using (ImportWizardDialog wizard = new ImportWizardDialog(true))
+				timer.Tick += delegate
 				{
-					wizard.PropertyBag["attribute_ProjectName"] = "Help";
-					wizard.PropertyBag["attribute_ProjectFolder"] = dir;
-					wizard.PropertyBag["attribute_SourceFiles"] = string.Join("|", files);
-					wizard.PropertyBag["attribute_TopicStyles"] = "Heading 1";
-					wizard.PropertyBag["attribute_MaxCharLimit"] = "500";
-					File.WriteAllText(Path.Combine(dir, "style.css"), "p { color: red; }");
-					wizard.PropertyBag["attribute_Stylesheet"] = Path.Combine(dir, "style.css");
-					wizard.Show();
+					foreach (ResultDialog result in Application.OpenForms.OfType<ResultDialog>().ToList())
+						(resultsShown, result.DialogResult) = (true, DialogResult.OK);
+				};
+				wizard.Show();
+				Application.DoEvents();
+				pages();
+				timer.Start();
+				wizard.FinishButton.PerformClick();
+				for (int i = 0; i < 600 && !wizard.IsDisposed && wizard.Visible; i++)
+				{
 					Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+				}
+				Assert.Equal(DialogResult.OK, wizard.DialogResult);
+				Assert.True(resultsShown);
+			}
+		}
+
+		/// <summary>The new project dir/Help from Guide.docx and Notes.docx through the wizard, with dir/style.css as its stylesheet.</summary>
+		static string FinishNewProject(string dir)
+		{
+			string[] files = Docs(dir);
+			ImportWizardDialogBase.HostProject = null;
+			using (ImportWizardDialog wizard = new ImportWizardDialog(true))
+			{
+				wizard.PropertyBag["attribute_ProjectName"] = "Help";
+				wizard.PropertyBag["attribute_ProjectFolder"] = dir;
+				wizard.PropertyBag["attribute_SourceFiles"] = string.Join("|", files);
+				wizard.PropertyBag["attribute_TopicStyles"] = "Heading 1";
+				wizard.PropertyBag["attribute_MaxCharLimit"] = "500";
+				File.WriteAllText(Path.Combine(dir, "style.css"), "p { color: red; }");
+				wizard.PropertyBag["attribute_Stylesheet"] = Path.Combine(dir, "style.css");
+				Finish(wizard, () =>
+				{
 					Click(wizard, "Next >");
 					Click(wizard, "Next >");
 					Assert.True(wizard.FindPage("BreakOnStylesMS Word").Visible);
 					Click(wizard, "Next >");
 					Assert.True(wizard.FindPage("OptionsMS Word").Visible);
 					All(wizard).OfType<CheckBox>().First(c => c.Name == "sync_attribute_UseMaxCharLimit").Checked = true;
-					timer.Start();
-					Click(wizard, "Finish");
-					for (int i = 0; i < 600 && !wizard.IsDisposed && wizard.Visible; i++)
-					{
-						Application.DoEvents();
-						System.Threading.Thread.Sleep(50);
-					}
-					Assert.Equal(DialogResult.OK, wizard.DialogResult);
-					Assert.True(resultsShown);
-				}
-				string root = Path.Combine(dir, "Help"), content = Path.Combine(root, "Content");
+				});
+			}
+			return Path.Combine(dir, "Help");
+		}
+
+		[Fact]
+		public void WizardFinishCreatesProjectWithTopicsAndImportFile()
+		{
+			string dir = NewDir();
+			try
+			{
+				string root = FinishNewProject(dir), content = Path.Combine(root, "Content");
 				Assert.Equal("Content/Resources/Stylesheets/style.css", (string)XDocument.Load(Path.Combine(root, "Help.flprj")).Root.Attribute("MasterStylesheet"));
 				Assert.True(File.Exists(Path.Combine(content, "Resources", "Stylesheets", "style.css")));
 				Assert.True(File.Exists(Path.Combine(dir, "Guide.flimp")));
@@ -187,7 +204,39 @@ namespace TELTATRO.Tests
 			}
 			finally
 			{
-				timer.Dispose();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void WizardFinishImportsIntoOpenProjectWithItsOwnStylesheet()
+		{
+			string dir = NewDir();
+			try
+			{
+				string root = FinishNewProject(dir), content = Path.Combine(root, "Content");
+				string css = Path.Combine(content, "Resources", "Stylesheets", "style.css"), first = Read(content, "Getting_Started.htm");
+				string appendix = Path.Combine(dir, "Appendix.docx");
+				DocxBuilder.Write(appendix, new[] { ("Heading1", "Appendix Topic"), ("Normal", "More.") });
+				ImportWizardDialogBase.HostProject = new CatapultProject { SourceUrl = new Url(Path.Combine(root, "Help.flprj")) };
+				using (ImportWizardDialog wizard = new ImportWizardDialog(false))
+				{
+					wizard.PropertyBag["attribute_SourceFiles"] = appendix;
+					wizard.PropertyBag["attribute_Stylesheet"] = css;
+					Finish(wizard, () =>
+					{
+						while (All(wizard).OfType<Button>().Any(b => b.Text == "Next >" && b.Enabled))
+							Click(wizard, "Next >");
+					});
+				}
+				Assert.Contains("href=\"Resources/Stylesheets/style.css\"", Read(content, "Appendix_Topic.htm"));
+				Assert.Equal(first, Read(content, "Getting_Started.htm"));
+				Assert.Equal("p { color: red; }", File.ReadAllText(css));
+				Assert.True(File.Exists(Path.Combine(root, "Project", "TOCs", "Appendix.fltoc")) && File.Exists(Path.Combine(root, "Project", "Imports", "Appendix.flimp")));
+			}
+			finally
+			{
+				ImportWizardDialogBase.HostProject = null;
 				Directory.Delete(dir, true);
 			}
 		}

@@ -78,10 +78,14 @@ namespace TELTATRO.CoreKit
 			}
 		}
 
-		/// <summary>Copies a file, replacing the target and keeping the source's last-write time.</summary>
+		/// <summary>Copies a file, replacing the target and keeping the source's last-write time; a file copied onto itself stays as it is.</summary>
 		public void CopyFile(IUrl source, IUrl target)
 		{
 			string dst = LocalPath(target);
+			if (new Url(Path.GetFullPath(LocalPath(source))).Equals(new Url(Path.GetFullPath(dst))))
+			{
+				return;
+			}
 			CreateFolderOf(dst);
 			File.Copy(LocalPath(source), dst, true);
 			File.SetLastWriteTimeUtc(dst, File.GetLastWriteTimeUtc(LocalPath(source)));
