@@ -368,13 +368,13 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 		}
 
 		/// <summary>
-		/// Converts the source documents to XML in the temporary folder.
+		/// Converts the source documents to XML in the temporary folder, a new one when none was given (Finish before the scan page).
 		/// </summary>
 		public bool ScanSourceFiles()
 		{
 			using (SaveAsXmlProgressDialog dlg = new SaveAsXmlProgressDialog())
 			{
-				dlg.TempUrl = mTempFolder;
+				dlg.TempUrl = mTempFolder ?? (mTempFolder = Url.GenerateTemporaryDirectory("MsWordImport"));
 				dlg.Urls = UrlList.Duplicate(ImportDocument.Files);
 				dlg.Controller = this;
 				if (mRunWithoutUI)

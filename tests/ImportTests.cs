@@ -142,8 +142,12 @@ namespace TELTATRO.Tests
 			{
 				timer.Tick += delegate
 				{
-					foreach (ResultDialog result in Application.OpenForms.OfType<ResultDialog>().ToList())
-						(resultsShown, result.DialogResult) = (true, DialogResult.OK);
+					// An error box, or a progress dialog stopped by one, is closed: the test then fails instead of waiting.
+					foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != wizard).ToList())
+						if (form is ResultDialog)
+							(resultsShown, form.DialogResult) = (true, DialogResult.OK);
+						else
+							All(form).OfType<Button>().FirstOrDefault(b => (b.Text == "OK" || b.Text == "Close") && b.Enabled)?.PerformClick();
 				};
 				wizard.Show();
 				Application.DoEvents();
@@ -160,8 +164,8 @@ namespace TELTATRO.Tests
 			}
 		}
 
-		/// <summary>The new project dir/Help from Guide.docx and Notes.docx through the wizard, with dir/style.css as its stylesheet.</summary>
-		static string FinishNewProject(string dir)
+		/// <summary>The new project dir/Help from Guide.docx and Notes.docx through the wizard, with dir/style.css as its stylesheet; Finish on the last page, or on the first one, before any scan.</summary>
+		static string FinishNewProject(string dir, bool throughPages = true)
 		{
 			string[] files = Docs(dir);
 			ImportWizardDialogBase.HostProject = null;
@@ -176,6 +180,8 @@ namespace TELTATRO.Tests
 				wizard.PropertyBag["attribute_Stylesheet"] = Path.Combine(dir, "style.css");
 				Finish(wizard, () =>
 				{
+					if (!throughPages)
+						return;
 					Click(wizard, "Next >");
 					Click(wizard, "Next >");
 					Assert.True(wizard.FindPage("BreakOnStylesMS Word").Visible);
@@ -214,7 +220,7 @@ namespace TELTATRO.Tests
 			string dir = NewDir();
 			try
 			{
-				string root = FinishNewProject(dir), content = Path.Combine(root, "Content");
+				string root = FinishNewProject(dir, false), content = Path.Combine(root, "Content");
 				string css = Path.Combine(content, "Resources", "Stylesheets", "style.css"), first = Read(content, "Getting_Started.htm");
 				string appendix = Path.Combine(dir, "Appendix.docx");
 				DocxBuilder.Write(appendix, new[] { ("Heading1", "Appendix Topic"), ("Normal", "More.") });
