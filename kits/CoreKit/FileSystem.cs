@@ -81,14 +81,15 @@ namespace TELTATRO.CoreKit
 		/// <summary>Copies a file, replacing the target and keeping the source's last-write time; a file copied onto itself stays as it is.</summary>
 		public void CopyFile(IUrl source, IUrl target)
 		{
+			string src = LocalPath(source);
 			string dst = LocalPath(target);
-			if (new Url(Path.GetFullPath(LocalPath(source))).Equals(new Url(Path.GetFullPath(dst))))
+			if (new Url(Path.GetFullPath(src)).Equals(new Url(Path.GetFullPath(dst))))
 			{
 				return;
 			}
 			CreateFolderOf(dst);
-			File.Copy(LocalPath(source), dst, true);
-			File.SetLastWriteTimeUtc(dst, File.GetLastWriteTimeUtc(LocalPath(source)));
+			File.Copy(src, dst, true);
+			File.SetLastWriteTimeUtc(dst, File.GetLastWriteTimeUtc(src));
 		}
 
 		public virtual void DeleteFile(IUrl url)
