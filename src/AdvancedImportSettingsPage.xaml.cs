@@ -218,7 +218,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
                 // cleared.
                 if (System.Enum.TryParse(TableStyleOptions?.SelectedValue?.ToString(), out CatapultProjectKit.TableStyleOption selectedStyleSheetOption))
                 {
-                    if (selectedStyleSheetOption == CatapultProjectKit.TableStyleOption.ConvertToFlareTableStyles) //these require a project stylesheet
+                    if (selectedStyleSheetOption == CatapultProjectKit.TableStyleOption.CssStylesheetOnly) //these require a project stylesheet
                     {
                         if (Validation.GetErrors(TableStyleSheets)?.Count > 0) //There are some errors.
                         {

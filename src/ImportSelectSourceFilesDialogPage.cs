@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
@@ -36,7 +37,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 		protected void AddFiles(string[] files) {
 			int pos = sync_attribute_SourceFiles.Rows.Count;
 			if(sync_attribute_SourceFiles.SelectedRows.Count > 0) {
-				pos = sync_attribute_SourceFiles.SelectedRows[sync_attribute_SourceFiles.SelectedRows.Count - 1].Index;
+				pos = sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index);
 				pos++;
 			}
 			UrlList files1 = new UrlList(GetList(sync_attribute_SourceFiles));
@@ -82,11 +83,12 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 		/// C D and B selected the result is A C B D.
 		/// </summary>
 		protected void MoveDown() {
-			int pos = sync_attribute_SourceFiles.SelectedRows[sync_attribute_SourceFiles.SelectedRows.Count - 1].Index;
-			pos++;
+			int pos = sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index);
+			// One place after the last selected row, counted among the rows that stay.
+			pos += 2 - sync_attribute_SourceFiles.SelectedRows.Count;
 
 			UrlList sel = new UrlList();
-			foreach(DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows) {
+			foreach(DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index)) {
 				sel.Add(new Url(row.Tag.ToString()));
 			}
 
@@ -124,7 +126,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 			pos--;
 
 			UrlList sel = new UrlList();
-			foreach(DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows) {
+			foreach(DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index)) {
 				sel.Add(new Url(row.Tag.ToString()));
 			}
 
@@ -334,8 +336,8 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 			mRemove.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0);
 			// Move Up needs the first selected row below the top, and Move Down needs the last one
 			// above the bottom.
-			mUp.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (sync_attribute_SourceFiles.SelectedRows[0].Index > 0);
-			mDown.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (sync_attribute_SourceFiles.SelectedRows[sync_attribute_SourceFiles.SelectedRows.Count - 1].Index < (sync_attribute_SourceFiles.Rows.Count - 1));
+			mUp.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (GetFirstSelectedRowIndex(sync_attribute_SourceFiles) > 0);
+			mDown.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index) < (sync_attribute_SourceFiles.Rows.Count - 1));
 		}
 		protected override void OnValidateInput(System.ComponentModel.CancelEventArgs e) {
 			if(WizardDialog != null) {

@@ -79,7 +79,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 		public override async Task<bool> ImportAsync()
 		{
 			// Stays null when the copy step succeeds; any failure inside the action sets it to
-			// false, which also triggers removal of the temporary folder.
+			// false. The temporary folder is removed in both cases.
 			bool? returnVal = null;
 			
 			// Confirmation happens before scanning, because it decides which old outputs are
@@ -269,6 +269,9 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 				DeleteFolder(mTempTargetFolder);
 				return returnVal.Value;
 			}
+			// The copy is in the real project, so the temporary folder goes after a success too.
+			ExecContext.LogStandard(S._("Deleting temporary files..."));
+			DeleteFolder(mTempTargetFolder);
 			return true;
 		}
 

@@ -100,8 +100,8 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
             {
                 return true;
             }
-            // The cache is overwritten before the scan runs, so a failed scan of the same files
-            // still returns true on the next call.
+            // The cache is overwritten before the scan runs and cleared when the scan fails, so a
+            // failed scan of the same files runs again on the next call.
             _sourceFilesCache = checksums; // probably don't want to store all sorts of temp dirs, so check before overwriting our stored copy
 
             //cleanup what might by in our folder from the last run
@@ -134,6 +134,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
                 }
                 else
                 {
+                    _sourceFilesCache = null;
                     return false;
                 }
             }

@@ -73,7 +73,9 @@ namespace TELTATRO.Tests
 			string dir = NewDir();
 			try
 			{
+				string[] targets = Directory.GetDirectories(Path.GetTempPath(), "ImportTarget_*");
 				string root = ImportNew(dir, Docs(dir));
+				Assert.Empty(Directory.GetDirectories(Path.GetTempPath(), "ImportTarget_*").Except(targets));
 				string content = Path.Combine(root, "Content");
 				Assert.True(File.Exists(Path.Combine(root, "Help.flprj")));
 				string first = Read(content, "Getting_Started.htm");

@@ -120,6 +120,10 @@ namespace TELTATRO.Tests
 				Assert.NotSame(xml, w.WordImporterController.XmlFiles);
 				Assert.Contains("Heading 2", doc.UsedParagraphStyles);
 				Assert.DoesNotContain("Heading 1", doc.UsedParagraphStyles);
+				// A failed scan is not remembered: the same files are scanned, and fail, again.
+				File.WriteAllText(docx, "not a zip");
+				Assert.False(w.ScanSourceFiles());
+				Assert.False(w.ScanSourceFiles());
 			}
 			finally
 			{

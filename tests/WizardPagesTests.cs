@@ -226,6 +226,20 @@ namespace TELTATRO.Tests
 			Assert.False(Get<Button>("mUp").Enabled, "the top row can't move up");
 			Click("mDown");
 			Assert.Equal("a,c,b", names());
+			// Added after the last selected row; a block of two moves one place and keeps its order, whatever order it was selected in.
+			grid.ClearSelection();
+			grid.Rows[0].Selected = true;
+			grid.Rows[1].Selected = true;
+			Add(Docx("d.docx"));
+			Assert.Equal("a,c,d,b", names());
+			grid.ClearSelection();
+			grid.Rows[2].Selected = true;
+			grid.Rows[1].Selected = true;
+			Click("mUp");
+			Assert.Equal("c,d,a,b", names());
+			Assert.False(Get<Button>("mUp").Enabled, "the block is at the top");
+			Click("mDown");
+			Assert.Equal("a,c,d,b", names());
 			Click("mRemove");
 			Assert.Equal("a,b", names());
 			Add(a);
