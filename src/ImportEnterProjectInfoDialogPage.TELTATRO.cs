@@ -199,6 +199,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
      // state see the chosen folder.
      RootDialog.UpdateUITree(mPickTarget);
     }
+    pTargetDialog.Dispose();
     return true;
    }
    return base.OnControlClicked(c);

@@ -220,13 +220,13 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
             if(!string.IsNullOrEmpty(ImportDocument?.ContinuedLinkFormat))
             {
                 ContinuedLinksFormats.Add(ImportDocument.ContinuedLinkFormat);
-                ContinuedLinksFormats.AddUnique(GetControl(_ctrlAddContinuedLinksFormats));
             }
+            ContinuedLinksFormats.AddUnique(GetControl(_ctrlAddContinuedLinksFormats));
             if(!string.IsNullOrEmpty(ImportDocument?.ContinuedFromLinkFormat))
             {
                 ContinuedFromLinksFormats.Add(ImportDocument.ContinuedFromLinkFormat);
-                ContinuedFromLinksFormats.AddUnique(GetControl(_ctrlAddContinuedFromLinksFormats));
             }
+            ContinuedFromLinksFormats.AddUnique(GetControl(_ctrlAddContinuedFromLinksFormats));
 
             // Avoid Empty Topics threshold
             foreach (int i in new[] { 50, 500, 1000, 2000, 3000 })

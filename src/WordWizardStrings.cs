@@ -44,12 +44,8 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
         public static string ContinuedInTitle => S.Get(210, "(continued in {title})");
         public static string Lists => S.Get(211, "Lists");
 
-        /// <summary>
-        /// The concatenated pieces have no space between "or not." and the next sentence, so the
-        /// text runs together as displayed.
-        /// </summary>
         public static string ListsQuickHelp => S.Get(212, "If this option is selected, lists will use standard bullets (e.g., square, disc) and numbering (e.g., " +
-                                                          "decimal) after the import, whether they were used in the Word documents or not." +
+                                                          "decimal) after the import, whether they were used in the Word documents or not. " +
                                                           "For more information, click the Help icon.");
         public static string ListsCSHID => "Import_Word_Options_Lists";
         public static string UseListBullets => S.Get(213, "Use standard list style type");
@@ -64,7 +60,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 
         public static string PageLayouts => S.Get(217, "Page Layouts");
         public static string PageLayoutsQuickHelp => S.Get(218, "Select this option if you want Flare to create new page layouts when you import Word " +
-                                                                "documents that have section breaks, along with headers or footers." +
+                                                                "documents that have section breaks, along with headers or footers. " +
                                                                 "For each new section in the Word document that has a different header or footer than the previous " +
                                                                 "section, Flare creates a unique page layout.");
         public static string CreatePageLayoutForEachHeaderFooter => S.Get(219, "Create a page layout for each section header/footer");
