@@ -37,7 +37,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 		protected void AddFiles(string[] files) {
 			int pos = sync_attribute_SourceFiles.Rows.Count;
 			if(sync_attribute_SourceFiles.SelectedRows.Count > 0) {
-				pos = sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index);
+				pos = GetLastSelectedRowIndex(sync_attribute_SourceFiles);
 				pos++;
 			}
 			UrlList files1 = new UrlList(GetList(sync_attribute_SourceFiles));
@@ -83,7 +83,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 		/// C D and B selected the result is A C B D.
 		/// </summary>
 		protected void MoveDown() {
-			int pos = sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index);
+			int pos = GetLastSelectedRowIndex(sync_attribute_SourceFiles);
 			// One place after the last selected row, counted among the rows that stay.
 			pos += 2 - sync_attribute_SourceFiles.SelectedRows.Count;
 
@@ -337,7 +337,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 			// Move Up needs the first selected row below the top, and Move Down needs the last one
 			// above the bottom.
 			mUp.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (GetFirstSelectedRowIndex(sync_attribute_SourceFiles) > 0);
-			mDown.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index) < (sync_attribute_SourceFiles.Rows.Count - 1));
+			mDown.Enabled = (sync_attribute_SourceFiles.SelectedRows.Count > 0) && (GetLastSelectedRowIndex(sync_attribute_SourceFiles) < (sync_attribute_SourceFiles.Rows.Count - 1));
 		}
 		protected override void OnValidateInput(System.ComponentModel.CancelEventArgs e) {
 			if(WizardDialog != null) {

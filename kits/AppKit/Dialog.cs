@@ -939,6 +939,12 @@ namespace TELTATRO.AppKit
 			return g.SelectedRows.Count == 0 ? -1 : g.SelectedRows.Cast<DataGridViewRow>().Min(r => r.Index);
 		}
 
+		/// <summary>The highest selected row index, or -1.</summary>
+		protected int GetLastSelectedRowIndex(DataGridView g)
+		{
+			return g.SelectedRows.Count == 0 ? -1 : g.SelectedRows.Cast<DataGridViewRow>().Max(r => r.Index);
+		}
+
 		protected string GetControlString(Control c)
 		{
 			return IsSyncable(c) ? GetControlValue(c)?.ToString() ?? "" : c.Text;
