@@ -262,17 +262,11 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 			{
 				action();
 			}
-			// returnVal is null only when the action ran to the end.
-			if (returnVal != null)
-			{
-				ExecContext.LogStandard(S._("Deleting temporary files..."));
-				DeleteFolder(mTempTargetFolder);
-				return returnVal.Value;
-			}
-			// The copy is in the real project, so the temporary folder goes after a success too.
+			// The temporary folder goes after a failure and, the copy being in the real project, after a success too.
 			ExecContext.LogStandard(S._("Deleting temporary files..."));
 			DeleteFolder(mTempTargetFolder);
-			return true;
+			// returnVal is null only when the action ran to the end.
+			return returnVal ?? true;
 		}
 
 		/// <summary>
