@@ -287,9 +287,9 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 			// extension, made unique in targetFolder. Nothing is saved when no files were chosen.
 			if (sourcefiles.Count > 0)
 			{
-				Url zippedFile = sourcefiles[0].Clone();
-				zippedFile.Extension = CatapultImportWordFile.Extension;
-				IUrl targetFile = GenerateUniqueSavePath(zippedFile, targetFolder);
+				Url importFileUrl = sourcefiles[0].Clone();
+				importFileUrl.Extension = CatapultImportWordFile.Extension;
+				IUrl targetFile = GenerateUniqueSavePath(importFileUrl, targetFolder);
 				mImportDocument.Save(targetFile);
 			}
 		}

@@ -75,16 +75,16 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
             {
                 // The clone is changed instead of the source entry, so the extension swap never
                 // alters the document's own file list.
-                var filefinal = ImportFile.Files[0].Clone();
-                filefinal.Extension = CatapultImportWordFile.Extension;
-                var targetPath = GenerateUniqueSavePath(filefinal, targetFolder);
+                var importFileUrl = ImportFile.Files[0].Clone();
+                importFileUrl.Extension = CatapultImportWordFile.Extension;
+                var targetPath = GenerateUniqueSavePath(importFileUrl, targetFolder);
                 ImportFile.Save(targetPath);
             }
         }
                                 
         public override bool ScanSourceFiles()
         {
-            return ScanSourceFiles(((CatapultImportFile)ImportDocument).Files);
+            return ScanSourceFiles(ImportDocument.Files);
         }
 
         /// <summary>
