@@ -141,7 +141,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 				{
 					dlg.OutUrls = mOutputFiles;
 					dlg.ProjectRoot = mTempTargetFolder;
-					dlg.ImporterController = (IImporterController)this;
+					dlg.ImporterController = this;
 
 					if (dlg.Run(mOwner) == DialogResult.Cancel)
 					{
@@ -483,10 +483,10 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 			if ((url != null) && url.HasExtensionIn(CatapultCssFile.ExtensionList))
 			{
 				// Stylesheets are previewed as a temporary text copy; the caller owns that copy.
-				Url	xxx = Url.GenerateTemporary("txt");
-				FileSystem.Shared.TryDeleteFile(xxx);
-				FileSystem.Shared.CopyFile(url, xxx);
-				return xxx;
+				Url	textCopy = Url.GenerateTemporary("txt");
+				FileSystem.Shared.TryDeleteFile(textCopy);
+				FileSystem.Shared.CopyFile(url, textCopy);
+				return textCopy;
 			}
 			if ((url != null) && url.HasExtensionIn(CatapultProject.MediaFileExtensionList))
 			{
