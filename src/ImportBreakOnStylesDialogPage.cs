@@ -300,7 +300,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 
         protected void Remove()
         {
-            StringList addedStyles = new StringList();
+            StringList keptStyles = new StringList();
 
             // Removal keeps only the unselected rows and rebuilds the list from them. If every row
             // is selected, the list becomes empty.
@@ -309,11 +309,11 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
                 if (!row.Selected)
                 {
                     string style = row.Cells["Style"].Value as string;
-                    addedStyles.Add(style);
+                    keptStyles.Add(style);
                 }
             }
 
-            AddList(mTopicStyles, addedStyles, true);
+            AddList(mTopicStyles, keptStyles, true);
 
             // Trigger set path.
 

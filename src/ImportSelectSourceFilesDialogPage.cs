@@ -40,12 +40,12 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 				pos = GetLastSelectedRowIndex(sync_attribute_SourceFiles);
 				pos++;
 			}
-			UrlList files1 = new UrlList(GetList(sync_attribute_SourceFiles));
+			UrlList listedFiles = new UrlList(GetList(sync_attribute_SourceFiles));
 			foreach(string sourceFile in files) {
 				Url url = new Url(sourceFile);
 				// The duplicate check uses the list as it was before this batch, so a path
 				// repeated within the same batch is not caught here.
-				if(files1.IndexOf(url) == -1) {
+				if(listedFiles.IndexOf(url) == -1) {
 					InsertFile(pos, url);
 					pos++;
 				} else {
@@ -61,20 +61,20 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 			// InSetControl is raised while the row is filled in, so change handling can tell this
 			// edit from one made by the user.
 			InSetControl++;
-			DataGridViewRow view;
+			DataGridViewRow row;
 			// Rows.Insert cannot append at the position equal to Count, so the end of the list
 			// takes the Add path.
 			if(index == sync_attribute_SourceFiles.Rows.Count) {
 				int rowIndex = sync_attribute_SourceFiles.Rows.Add();
-				view = sync_attribute_SourceFiles.Rows[rowIndex];
+				row = sync_attribute_SourceFiles.Rows[rowIndex];
 			} else {
 				sync_attribute_SourceFiles.Rows.Insert(index, 1);
-				view = sync_attribute_SourceFiles.Rows[index];
+				row = sync_attribute_SourceFiles.Rows[index];
 			}
-			view.Cells["SourceFile"].Value = url.ToUIString();
+			row.Cells["SourceFile"].Value = url.ToUIString();
 			// The tag holds the full url string, and it is what the list is saved from and rebuilt
 			// from; the cell only shows the UI form.
-			view.Tag = url.ToString();
+			row.Tag = url.ToString();
 			InSetControl--;
 		}
 		/// <summary>
@@ -209,12 +209,12 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 			DataGridViewRow row = view.Rows[index];
 			row.Tag = filePath.ToString();
 
-			DataGridViewCell cell1 = row.Cells["SourceFile"];
-			cell1.Value = filePath.ToUIString();
+			DataGridViewCell fileCell = row.Cells["SourceFile"];
+			fileCell.Value = filePath.ToUIString();
 
-			DataGridViewCell cell2 = row.Cells["Status"];
+			DataGridViewCell statusCell = row.Cells["Status"];
 			if(!filePath.DoesFileExist() ) {
-				cell2.Value = S.Get(105, "Missing file");
+				statusCell.Value = S.Get(105, "Missing file");
 			}
 		}
 		protected override bool OnControlClicked(Control c) {
@@ -231,8 +231,8 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit {
 
 					DialogResult result = openDialog.Run(this);
 					if(result == DialogResult.OK) {
-						string initialDirectory1 = new Url(openDialog.FileName).ToFolderPath();
-						Registry.Set("SaveFileLastFolder", initialDirectory1);
+						string lastFolder = new Url(openDialog.FileName).ToFolderPath();
+						Registry.Set("SaveFileLastFolder", lastFolder);
 
 						AddFiles((openDialog.SelectedUrls.ToFileSystemPathStringList()).ToArray());
 						OnUpdateUI(null);
