@@ -338,7 +338,6 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
 
         protected void MapStyle()
         {
-            IWordImportDialog theDialog = (IWordImportDialog)(WizardDialog == null ? RootDialog : WizardDialog);
             string tgt = (mTargetTable.SelectedRows[0].Cells["TargetStyle"].Value as string);
 
             foreach (DataGridViewRow row in mTable.SelectedRows)
@@ -355,7 +354,6 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
         }
         protected void UnmapStyle()
         {
-            IWordImportDialog theDialog = (IWordImportDialog)(WizardDialog == null ? RootDialog : WizardDialog);
             foreach (DataGridViewRow row in mTable.SelectedRows)
             {
                 string src = (row.Cells["SourceStyle"].Value as string);

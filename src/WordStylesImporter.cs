@@ -268,7 +268,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
         public KeyValuePair<string, StyleMappingType> GetTargetStyleTag(StyleCategory styleCategory, string wordStyle)
         {
             // True unless legacy mapping is on and source styles are not kept.
-            bool preserveMappingBehaior = (ImportDocument.UseLegacyMappingBehavior && ImportDocument.PreserveSourceStyles) || !ImportDocument.UseLegacyMappingBehavior;
+            bool preserveMappingBehavior = (ImportDocument.UseLegacyMappingBehavior && ImportDocument.PreserveSourceStyles) || !ImportDocument.UseLegacyMappingBehavior;
             //Changes mean we want to look up default char style in the Map.
             //If we can't get a value, the library or CatapultImportWordFile need
             //to be fixed so they populate the map properly.
@@ -280,11 +280,11 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
                 // A mapping already stored in the document wins over any default.
                 if (ImportDocument.ParagraphStylesMap.TryGetValue(wordStyle, out flareParagraphStyle))
                 {
-                    return new KeyValuePair<string, StyleMappingType>(flareParagraphStyle.Key, ResolveStyleMappingType(preserveMappingBehaior, flareParagraphStyle));
+                    return new KeyValuePair<string, StyleMappingType>(flareParagraphStyle.Key, ResolveStyleMappingType(preserveMappingBehavior, flareParagraphStyle));
                 }
 
                 //MS Word paragraph style for all new documents
-                if (preserveMappingBehaior)
+                if (preserveMappingBehavior)
                 {
                     return new KeyValuePair<string, StyleMappingType>("p.(MS Word Style)", StyleMappingType.Word);
                 }
@@ -301,7 +301,7 @@ namespace TELTATRO.CatapultMsWordImportUserInterfaceKit
                 KeyValuePair<string, string> flareCharStyle;
                 if (ImportDocument.CharacterStylesMap.TryGetValue(wordStyle, out flareCharStyle))
                 {
-                    return new KeyValuePair<string, StyleMappingType>(flareCharStyle.Key, ResolveStyleMappingType(preserveMappingBehaior, flareCharStyle));
+                    return new KeyValuePair<string, StyleMappingType>(flareCharStyle.Key, ResolveStyleMappingType(preserveMappingBehavior, flareCharStyle));
                 }
                 else if (ImportDocument.UseLegacyMappingBehavior && ImportDocument.PreserveSourceStyles)
                 {
