@@ -13,7 +13,7 @@ using Xunit;
 
 namespace TELTATRO.Tests
 {
-	/// <summary>Job 12: the style mapping rules of WordStylesImporter, the scan cache, the view model's hand-over and stored option names.</summary>
+	/// <summary>The style mapping rules of WordStylesImporter, the scan cache, the view model's hand-over and stored option names.</summary>
 	public class StyleRulesTests : IDisposable
 	{
 		const StyleCategory P = StyleCategory.Paragraph, C = StyleCategory.Character;

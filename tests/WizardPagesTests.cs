@@ -137,7 +137,7 @@ namespace TELTATRO.Tests
 		{
 			string doc = Docx("Guide.docx");
 			Open();
-			// Job 5: the options page shows what the bag holds; flip every value so none is a control's own default.
+			// The options page shows what the bag holds; flip every value so none is a control's own default.
 			List<Control> options = All(mWiz.FindPage("OptionsMS Word")).Where(c => c.Name.StartsWith("sync_")).ToList();
 			Assert.NotEmpty(options);
 			foreach (Control c in options)
